@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Its Start method is empty, so this component does nothing at run time.
+/// </summary>
+public class PurchaseManager : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+}

@@ -1,0 +1,48 @@
+using ManagerActorFramework;
+using UnityEngine;
+
+namespace TelneMex.BattleMedal
+{
+    /// <summary>
+    /// Applies sprites for each costume slot from AssetManager by id.
+    /// </summary>
+    public class CharacterCostumeActor : Actor<CharacterManager>
+    {
+        private CostumeData _costumeData = new CostumeData();
+
+        [Header("# Costumes #")]
+        public SpriteRenderer Head;
+        public SpriteRenderer Body;
+        public SpriteRenderer ArmR;
+        public SpriteRenderer ArmL;
+        public SpriteRenderer Second_ArmL;
+        public SpriteRenderer LegR;
+        public SpriteRenderer LegL;
+        public SpriteRenderer Backpack;
+        public SpriteRenderer Mouth;
+
+        public void InitCostume(CostumeData costumeData)
+        {
+            _costumeData = costumeData;
+            SetupCostume();
+        }
+
+        /// <summary>
+        /// The body id drives the torso and all three arm sprites; Mouth is not set here.
+        /// </summary>
+        private void SetupCostume()
+        {
+            Head.sprite = Singleton<AssetManager>.Instance.Get_CostumeHead(_costumeData.HeadId).Head;
+
+            Body.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).Body;
+            ArmR.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).ArmR;
+            ArmL.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).ArmL;
+            Second_ArmL.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).Second_ArmL;
+
+            LegR.sprite = Singleton<AssetManager>.Instance.Get_CostumeLeg(_costumeData.LegId).LegR;
+            LegL.sprite = Singleton<AssetManager>.Instance.Get_CostumeLeg(_costumeData.LegId).LegL;
+
+            Backpack.sprite = Singleton<AssetManager>.Instance.Get_CostumeBackpack(_costumeData.BackpackId).Backpack;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using ManagerActorFramework;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TelneMex.BattleMedal
+{
+    /// <summary>
+    /// ProfileManager manager service class
+    /// This class extending to Manager - Singleton/Static
+    /// </summary>
+    public class ProfileManager : Manager<ProfileManager>
+    {
+        #region Unity Methods
+
+        /// <summary>
+        /// This method called on start.
+        /// </summary>
+        void Start()
+        {
+
+        }
+
+        #endregion
+    }
+}
