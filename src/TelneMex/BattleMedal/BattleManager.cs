@@ -31,32 +31,32 @@ namespace TelneMex.BattleMedal
         {
             if (status == true)
             {
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameDataSuccess, GetGameDataSuccess); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameDataError, GetGameDataError); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameStatusSuccess, GetGameStatusSuccess); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameStatusError, GetGameStatusError); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.GetUserDataSuccess, GetUserDataSuccess); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.GetUserDataError, GetUserDataError); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.BattleJoinSuccess, BattleJoinSuccess);
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.BattleJoinError, BattleJoinError);
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.BattleLeaveSuccess, BattleLeaveSuccess);
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.BattleLeaveError, BattleLeaveError);
-                Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.OnUpdateDailyLeaderboard, OnUpdateDailyLeaderboard);
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameDataSuccess, GetGameDataSuccess); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameDataError, GetGameDataError); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameStatusSuccess, GetGameStatusSuccess); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.GetGameStatusError, GetGameStatusError); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.GetUserDataSuccess, GetUserDataSuccess); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.GetUserDataError, GetUserDataError); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.BattleJoinSuccess, BattleJoinSuccess);
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.BattleJoinError, BattleJoinError);
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.BattleLeaveSuccess, BattleLeaveSuccess);
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.BattleLeaveError, BattleLeaveError);
+                MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.OnUpdateDailyLeaderboard, OnUpdateDailyLeaderboard);
                 SceneManager.activeSceneChanged += ChangedActiveScene;
             }
             else
             {
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameDataSuccess, GetGameDataSuccess); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameDataError, GetGameDataError); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameStatusSuccess, GetGameStatusSuccess); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameStatusError, GetGameStatusError); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetUserDataSuccess, GetUserDataSuccess); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetUserDataError, GetUserDataError); // Oyun dışı socket eventi
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleJoinSuccess, BattleJoinSuccess);
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleJoinError, BattleJoinError);
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleLeaveSuccess, BattleLeaveSuccess);
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleLeaveError, BattleLeaveError);
-                Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.OnUpdateDailyLeaderboard, OnUpdateDailyLeaderboard);
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameDataSuccess, GetGameDataSuccess); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameDataError, GetGameDataError); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameStatusSuccess, GetGameStatusSuccess); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetGameStatusError, GetGameStatusError); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetUserDataSuccess, GetUserDataSuccess); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.GetUserDataError, GetUserDataError); // Oyun dışı socket eventi
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleJoinSuccess, BattleJoinSuccess);
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleJoinError, BattleJoinError);
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleLeaveSuccess, BattleLeaveSuccess);
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.BattleLeaveError, BattleLeaveError);
+                MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.OnUpdateDailyLeaderboard, OnUpdateDailyLeaderboard);
                 SceneManager.activeSceneChanged -= ChangedActiveScene;
             }
         }

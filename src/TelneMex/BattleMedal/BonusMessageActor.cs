@@ -30,7 +30,7 @@ namespace TelneMex.BattleMedal
 
         private void Listen()
         {
-            Singleton<SocketManager>.Instance.Subscribe(
+            MonoBehaviorHelper<SocketManager>.Instance.Subscribe(
                 ManagerEvents.OnBonusMessage, OnBonusMessage);
         }
 

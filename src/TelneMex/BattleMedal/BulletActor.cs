@@ -94,7 +94,7 @@ namespace TelneMex.BattleMedal
         {
             if (obj.gameObject.tag == "Player")
             {
-                if (Singleton<UserManager>.Instance.userId == _ownerId)
+                if (MonoBehaviorHelper<UserManager>.Instance.userId == _ownerId)
                 {
 
                     return;
@@ -141,7 +141,7 @@ namespace TelneMex.BattleMedal
         /// </summary>
         private void SendDamageData(BulletDamageData data)
         {
-            if (_ownerId != Singleton<UserManager>.Instance.userId)
+            if (_ownerId != MonoBehaviorHelper<UserManager>.Instance.userId)
             {
                 return;
             }

@@ -51,17 +51,17 @@ namespace TelneMex.BattleMedal
         {
             if (status)
             {
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.CamLockTarget, CamLockTarget);
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.CamChangeDirection, CamChangeDirection);
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.CamShake, CamShake);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.CamLockTarget, CamLockTarget);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.CamChangeDirection, CamChangeDirection);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.CamShake, CamShake);
 
                 SceneManager.activeSceneChanged += ChangedActiveScene;
             }
             else
             {
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.CamLockTarget, CamLockTarget);
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.CamChangeDirection, CamChangeDirection);
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.CamShake, CamShake);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.CamLockTarget, CamLockTarget);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.CamChangeDirection, CamChangeDirection);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.CamShake, CamShake);
 
                 SceneManager.activeSceneChanged -= ChangedActiveScene;
             }

@@ -32,17 +32,17 @@ namespace TelneMex.BattleMedal
         /// </summary>
         private void SetupCostume()
         {
-            Head.sprite = Singleton<AssetManager>.Instance.Get_CostumeHead(_costumeData.HeadId).Head;
+            Head.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeHead(_costumeData.HeadId).Head;
 
-            Body.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).Body;
-            ArmR.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).ArmR;
-            ArmL.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).ArmL;
-            Second_ArmL.sprite = Singleton<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).Second_ArmL;
+            Body.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).Body;
+            ArmR.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).ArmR;
+            ArmL.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).ArmL;
+            Second_ArmL.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeBody(_costumeData.BodyId).Second_ArmL;
 
-            LegR.sprite = Singleton<AssetManager>.Instance.Get_CostumeLeg(_costumeData.LegId).LegR;
-            LegL.sprite = Singleton<AssetManager>.Instance.Get_CostumeLeg(_costumeData.LegId).LegL;
+            LegR.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeLeg(_costumeData.LegId).LegR;
+            LegL.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeLeg(_costumeData.LegId).LegL;
 
-            Backpack.sprite = Singleton<AssetManager>.Instance.Get_CostumeBackpack(_costumeData.BackpackId).Backpack;
+            Backpack.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_CostumeBackpack(_costumeData.BackpackId).Backpack;
         }
     }
 }

@@ -29,7 +29,7 @@ namespace TelneMex.BattleMedal
         public void InitCurrentWeapon(WeaponType weaponType, string weaponId)
         {
             InitPrefabs(weaponType);
-            Weapon_Img.sprite = Singleton<AssetManager>.Instance.Get_Weapon(weaponId).Main_img;
+            Weapon_Img.sprite = MonoBehaviorHelper<AssetManager>.Instance.Get_Weapon(weaponId).Main_img;
 
             ArmL.SetActive(weaponType == WeaponType.Pistol);
             SecondArmL.SetActive(weaponType != WeaponType.Pistol);
@@ -43,35 +43,35 @@ namespace TelneMex.BattleMedal
         {
             if (_grenadePrefab == null)
             {
-                _grenadePrefab = Singleton<AssetManager>.Instance.ItemList.GrenadeAsset.Grenade_Obj;
+                _grenadePrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.GrenadeAsset.Grenade_Obj;
             }
 
             switch (weaponType)
             {
                 case WeaponType.Pistol:
-                    _bulletPrefab = Singleton<AssetManager>.Instance.ItemList.Pistol_Category.Bullet_Obj;
-                    _muzzlePrefab = Singleton<AssetManager>.Instance.ItemList.Pistol_Category.Muzzle_Obj;
-                    _shellPrefab = Singleton<AssetManager>.Instance.ItemList.Pistol_Category.Shell_Obj;
+                    _bulletPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.Bullet_Obj;
+                    _muzzlePrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.Muzzle_Obj;
+                    _shellPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.Shell_Obj;
                     break;
                 case WeaponType.Shotgun:
-                    _bulletPrefab = Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.Bullet_Obj;
-                    _muzzlePrefab = Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.Muzzle_Obj;
-                    _shellPrefab = Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.Shell_Obj;
+                    _bulletPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.Bullet_Obj;
+                    _muzzlePrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.Muzzle_Obj;
+                    _shellPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.Shell_Obj;
                     break;
                 case WeaponType.Smg:
-                    _bulletPrefab = Singleton<AssetManager>.Instance.ItemList.Smg_Category.Bullet_Obj;
-                    _muzzlePrefab = Singleton<AssetManager>.Instance.ItemList.Smg_Category.Muzzle_Obj;
-                    _shellPrefab = Singleton<AssetManager>.Instance.ItemList.Smg_Category.Shell_Obj;
+                    _bulletPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.Bullet_Obj;
+                    _muzzlePrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.Muzzle_Obj;
+                    _shellPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.Shell_Obj;
                     break;
                 case WeaponType.Lmg:
-                    _bulletPrefab = Singleton<AssetManager>.Instance.ItemList.Lmg_Category.Bullet_Obj;
-                    _muzzlePrefab = Singleton<AssetManager>.Instance.ItemList.Lmg_Category.Muzzle_Obj;
-                    _shellPrefab = Singleton<AssetManager>.Instance.ItemList.Lmg_Category.Shell_Obj;
+                    _bulletPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.Bullet_Obj;
+                    _muzzlePrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.Muzzle_Obj;
+                    _shellPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.Shell_Obj;
                     break;
                 case WeaponType.Sniper:
-                    _bulletPrefab = Singleton<AssetManager>.Instance.ItemList.Sniper_Category.Bullet_Obj;
-                    _muzzlePrefab = Singleton<AssetManager>.Instance.ItemList.Sniper_Category.Muzzle_Obj;
-                    _shellPrefab = Singleton<AssetManager>.Instance.ItemList.Sniper_Category.Shell_Obj;
+                    _bulletPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.Bullet_Obj;
+                    _muzzlePrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.Muzzle_Obj;
+                    _shellPrefab = MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.Shell_Obj;
                     break;
             }
         }

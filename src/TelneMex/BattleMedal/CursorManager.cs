@@ -3,8 +3,6 @@ using ManagerActorFramework;
 
 namespace TelneMex.BattleMedal
 {
-    public enum Cursors { Normal, Clickable, Nonclickable, Crosshair };
-
     /// <summary>
     /// Yönetilebilir bir mouse simgesine sahiptir.
     /// </summary>
@@ -40,10 +38,10 @@ namespace TelneMex.BattleMedal
 
         private void InitCursors()
         {
-            Cursor_normal = Singleton<AssetManager>.Instance.Cursor_normal;
-            Cursor_clickable = Singleton<AssetManager>.Instance.Cursor_clickable;
-            Cursor_nonclickable = Singleton<AssetManager>.Instance.Cursor_nonclickable;
-            Cursor_crosshair = Singleton<AssetManager>.Instance.Cursor_crosshair;
+            Cursor_normal = MonoBehaviorHelper<AssetManager>.Instance.Cursor_normal;
+            Cursor_clickable = MonoBehaviorHelper<AssetManager>.Instance.Cursor_clickable;
+            Cursor_nonclickable = MonoBehaviorHelper<AssetManager>.Instance.Cursor_nonclickable;
+            Cursor_crosshair = MonoBehaviorHelper<AssetManager>.Instance.Cursor_crosshair;
             _isInit = true;
         }
 
@@ -54,11 +52,11 @@ namespace TelneMex.BattleMedal
         {
             if (status == true)
             {
-                Singleton<GameSceneManager>.Instance.Subscribe(ManagerEvents.ChangeCursor, ChangeCursor);
+                MonoBehaviorHelper<GameSceneManager>.Instance.Subscribe(ManagerEvents.ChangeCursor, ChangeCursor);
             }
             else
             {
-                Singleton<GameSceneManager>.Instance.Unsubscribe(ManagerEvents.ChangeCursor, ChangeCursor);
+                MonoBehaviorHelper<GameSceneManager>.Instance.Unsubscribe(ManagerEvents.ChangeCursor, ChangeCursor);
             }
         }
 

@@ -35,8 +35,8 @@ namespace TelneMex.BattleMedal
 
         private void Listen()
         {
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.IncreaseDamageEffect, IncreaseDamageEffect);
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.DecreaseDamageEffect, DecreaseDamageEffect);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.IncreaseDamageEffect, IncreaseDamageEffect);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.DecreaseDamageEffect, DecreaseDamageEffect);
         }
 
         private void IncreaseDamageEffect(object[] args)

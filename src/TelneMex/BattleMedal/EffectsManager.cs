@@ -22,8 +22,8 @@ namespace TelneMex.BattleMedal
         /// </summary>
         private void Listen()
         {
-            Singleton<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.BulletDestroyEffect, BulletDestroyEffect);
-            Singleton<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.GrenadeDestroyEffect, GrenadeDestroyEffect);
+            MonoBehaviorHelper<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.BulletDestroyEffect, BulletDestroyEffect);
+            MonoBehaviorHelper<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.GrenadeDestroyEffect, GrenadeDestroyEffect);
         }
 
         #endregion
@@ -68,15 +68,15 @@ namespace TelneMex.BattleMedal
             switch (bulletType)
             {
                 case WeaponType.Pistol:
-                    return Singleton<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_Damage;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_Damage;
                 case WeaponType.Shotgun:
-                    return Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_Damage;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_Damage;
                 case WeaponType.Smg:
-                    return Singleton<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_Damage;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_Damage;
                 case WeaponType.Lmg:
-                    return Singleton<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_Damage;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_Damage;
                 case WeaponType.Sniper:
-                    return Singleton<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_Damage;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_Damage;
                 // Weapon types without a category return null. ShowEffect then logs and skips
                 // them. The same applies to the three getters below.
                 default:
@@ -89,15 +89,15 @@ namespace TelneMex.BattleMedal
             switch (bulletType)
             {
                 case WeaponType.Pistol:
-                    return Singleton<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_HitPlatform;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_HitPlatform;
                 case WeaponType.Shotgun:
-                    return Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_HitPlatform;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_HitPlatform;
                 case WeaponType.Smg:
-                    return Singleton<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_HitPlatform;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_HitPlatform;
                 case WeaponType.Lmg:
-                    return Singleton<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_HitPlatform;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_HitPlatform;
                 case WeaponType.Sniper:
-                    return Singleton<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_HitPlatform;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_HitPlatform;
                 default:
                     return null;
             }
@@ -108,15 +108,15 @@ namespace TelneMex.BattleMedal
             switch (bulletType)
             {
                 case WeaponType.Pistol:
-                    return Singleton<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_HitWall;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_HitWall;
                 case WeaponType.Shotgun:
-                    return Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_HitWall;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_HitWall;
                 case WeaponType.Smg:
-                    return Singleton<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_HitWall;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_HitWall;
                 case WeaponType.Lmg:
-                    return Singleton<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_HitWall;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_HitWall;
                 case WeaponType.Sniper:
-                    return Singleton<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_HitWall;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_HitWall;
                 default:
                     return null;
             }
@@ -127,15 +127,15 @@ namespace TelneMex.BattleMedal
             switch (bulletType)
             {
                 case WeaponType.Pistol:
-                    return Singleton<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_HitGround;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.BulletDestroy_HitGround;
                 case WeaponType.Shotgun:
-                    return Singleton<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_HitGround;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Shotgun_Category.BulletDestroy_HitGround;
                 case WeaponType.Smg:
-                    return Singleton<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_HitGround;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Smg_Category.BulletDestroy_HitGround;
                 case WeaponType.Lmg:
-                    return Singleton<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_HitGround;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Lmg_Category.BulletDestroy_HitGround;
                 case WeaponType.Sniper:
-                    return Singleton<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_HitGround;
+                    return MonoBehaviorHelper<AssetManager>.Instance.ItemList.Sniper_Category.BulletDestroy_HitGround;
                 default:
                     return null;
             }
@@ -174,7 +174,7 @@ namespace TelneMex.BattleMedal
             // asset, whatever the weapon.
             Vector3 pos = (Vector3)args[0];
             Quaternion rot = (Quaternion)args[1];
-            Effect_Asset explosionEffectAsset = Singleton<AssetManager>.Instance.ItemList.GrenadeAsset.Explosion_effect;
+            Effect_Asset explosionEffectAsset = MonoBehaviorHelper<AssetManager>.Instance.ItemList.GrenadeAsset.Explosion_effect;
             ShowEffect(explosionEffectAsset, pos, rot);
         }
         #endregion

@@ -39,7 +39,7 @@ namespace TelneMex.BattleMedal {
         if (rb.tag == "Player") {
           SendDamageData(
             GetGrenadeDamageData(
-              Singleton<UserManager>.Instance.userId,
+              MonoBehaviorHelper<UserManager>.Instance.userId,
               explosionDic[rb]
             )
           );
@@ -73,7 +73,7 @@ namespace TelneMex.BattleMedal {
       tmpPosData.posY = transform.position.y;
 
       return new GrenadeDamageData {
-        ownerId = Singleton<UserManager>.Instance.userId,
+        ownerId = MonoBehaviorHelper<UserManager>.Instance.userId,
         affectedPlayerId = affectedPlayerId,
         damagePos = tmpPosData,
         wearoff = wearoff

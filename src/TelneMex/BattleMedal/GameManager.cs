@@ -28,7 +28,7 @@ namespace TelneMex.BattleMedal
         /// </summary>
         private void Authentication()
         {
-            Singleton<LoginSceneManager>.Instance.Step1();
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Step1();
         }
         #endregion
     }

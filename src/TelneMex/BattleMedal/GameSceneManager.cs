@@ -8,7 +8,7 @@ namespace TelneMex.BattleMedal
 	{
 		void Start()
 		{
-			Singleton<SocketManager>.Instance.RegisterSocketSubscribes();
+			MonoBehaviorHelper<SocketManager>.Instance.RegisterSocketSubscribes();
 
 			// Initialisation waits 0.1 seconds after the socket subscriptions are registered, so
 			// the other managers can start before the battle events are published.
@@ -17,8 +17,8 @@ namespace TelneMex.BattleMedal
 
 		void InitBattle()
 		{
-			Singleton<CursorManager>.Instance.Listen_BattleScene(true);
-			Singleton<SoundManager>.Instance.Listen_BattleScene(true);
+			MonoBehaviorHelper<CursorManager>.Instance.Listen_BattleScene(true);
+			MonoBehaviorHelper<SoundManager>.Instance.Listen_BattleScene(true);
 
 			Publish(ManagerEvents.ChangeCursor, Cursors.Crosshair);
 			Publish(ManagerEvents.ChangeMusic, Musics.Battle);

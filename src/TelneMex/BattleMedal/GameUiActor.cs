@@ -41,9 +41,9 @@ namespace TelneMex.BattleMedal {
 
         void Listen(bool status) {
             if (status) {
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
             } else {
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
             }
         }
 

@@ -23,7 +23,7 @@ namespace TelneMex.BattleMedal
         {
             _grenadeSpawnData = grenadeSpawnData;
             _ownerId = ownerId;
-            _countdown = Singleton<AssetManager>.Instance.ItemList.GrenadeAsset.GrenadeData.ExplosionTime;
+            _countdown = MonoBehaviorHelper<AssetManager>.Instance.ItemList.GrenadeAsset.GrenadeData.ExplosionTime;
             _countdownStatus = true;
             _hasExploded = false;
         }
@@ -98,7 +98,7 @@ namespace TelneMex.BattleMedal
             {
                 if (rb.tag == "Player")
                 {
-                    SendDamageData(GetGrenadeDamageData(Singleton<UserManager>.Instance.userId, explosionValues[rb]));
+                    SendDamageData(GetGrenadeDamageData(MonoBehaviorHelper<UserManager>.Instance.userId, explosionValues[rb]));
                 }
             }
 

@@ -7,7 +7,7 @@ namespace TelneMex.BattleMedal
 	{
 		void Start()
 		{
-			Singleton<SocketManager>.Instance.RegisterSocketSubscribes();
+			MonoBehaviorHelper<SocketManager>.Instance.RegisterSocketSubscribes();
 
 			// The menu profile is shown 0.1 seconds after the socket subscriptions are registered,
 			// not during Start.

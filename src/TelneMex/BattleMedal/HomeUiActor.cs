@@ -74,7 +74,7 @@ namespace TelneMex.BattleMedal {
 
         void Battle_BtnClick() {
             // A zero delay asks the scene controller to switch scenes with no wait.
-            Singleton<SceneController>.Instance.ChangeScene(Scenes.NewScene, 0f);
+            MonoBehaviorHelper<SceneController>.Instance.ChangeScene(Scenes.NewScene, 0f);
         }
 
         void Profile_BtnClick() {

@@ -30,7 +30,7 @@ namespace TelneMex.BattleMedal
 
         private void Listen()
         {
-            Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.OnInfoMessage, OnInfoMessage);
+            MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.OnInfoMessage, OnInfoMessage);
         }
 
         private void OnInfoMessage(object[] args)

@@ -141,7 +141,7 @@ namespace TelneMex.BattleMedal
         /// </summary>
         public void Add_PistolCategory()
         {
-            foreach (var item in Singleton<AssetManager>.Instance.ItemList.Pistol_Category.Weapons)
+            foreach (var item in MonoBehaviorHelper<AssetManager>.Instance.ItemList.Pistol_Category.Weapons)
             {
                 var spawnedItem = Instantiate(Inventory_WeaponItem, Vector3.zero, Quaternion.identity);
                 spawnedItem.name = item.WeaponData.Name;

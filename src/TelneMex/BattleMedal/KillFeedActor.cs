@@ -30,7 +30,7 @@ namespace TelneMex.BattleMedal
 
         private void Listen()
         {
-            Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.OnKillFeed, OnKillFeed);
+            MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.OnKillFeed, OnKillFeed);
         }
 
         private void OnKillFeed(object[] args)

@@ -35,11 +35,11 @@ namespace TelneMex.BattleMedal
         {
             if (status)
             {
-                Singleton<BattleManager>.Instance.Subscribe(ManagerEvents.UpdateLeaderboard, UpdateLeaderboard);
+                MonoBehaviorHelper<BattleManager>.Instance.Subscribe(ManagerEvents.UpdateLeaderboard, UpdateLeaderboard);
             }
             else
             {
-                Singleton<BattleManager>.Instance.Unsubscribe(ManagerEvents.UpdateLeaderboard, UpdateLeaderboard);
+                MonoBehaviorHelper<BattleManager>.Instance.Unsubscribe(ManagerEvents.UpdateLeaderboard, UpdateLeaderboard);
             }
         }
 
@@ -63,7 +63,7 @@ namespace TelneMex.BattleMedal
 
             DestroySpawnedItems();
 
-            string ourPlayerId = Singleton<UserManager>.Instance.userId;
+            string ourPlayerId = MonoBehaviorHelper<UserManager>.Instance.userId;
             int inRangeOrder = 0;
             bool isOurPlayerAvailable = false;
             // Ties in score keep the dictionary's enumeration order.

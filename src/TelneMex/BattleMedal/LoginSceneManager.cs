@@ -34,73 +34,73 @@ namespace TelneMex.BattleMedal
 		{
 			if(status)
 			{
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.OnConnected, OnConnected);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.OnDisconnected, OnDisconnected);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.OnConnected, OnConnected);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.OnDisconnected, OnDisconnected);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithFacebookSuccess, SigninWithFacebookSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithFacebookError, SigninWithFacebookError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithFacebookSuccess, SigninWithFacebookSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithFacebookError, SigninWithFacebookError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithEmailSuccess, SigninWithEmailSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithEmailError, SigninWithEmailError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithEmailSuccess, SigninWithEmailSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithEmailError, SigninWithEmailError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SignupWithEmailSuccess, SignupWithEmailSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SignupWithEmailError, SignupWithEmailError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SignupWithEmailSuccess, SignupWithEmailSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SignupWithEmailError, SignupWithEmailError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithAndroidIdSuccess, SigninWithAndroidIdSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithAndroidIdError, SigninWithAndroidIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithAndroidIdSuccess, SigninWithAndroidIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithAndroidIdError, SigninWithAndroidIdError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithIosIdSuccess, SigninWithIosIdSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithIosIdError, SigninWithIosIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithIosIdSuccess, SigninWithIosIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithIosIdError, SigninWithIosIdError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithCustomIdSuccess, SigninWithCustomIdSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithCustomIdError, SigninWithCustomIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithCustomIdSuccess, SigninWithCustomIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.SigninWithCustomIdError, SigninWithCustomIdError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.CreateNicknameSuccess, CreateNicknameSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.CreateNicknameError, CreateNicknameError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.CreateNicknameSuccess, CreateNicknameSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.CreateNicknameError, CreateNicknameError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.LinkAndroidIdSuccess, LinkAndroidIdSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.LinkAndroidIdError, LinkAndroidIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.LinkAndroidIdSuccess, LinkAndroidIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.LinkAndroidIdError, LinkAndroidIdError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.LinkIosIdSuccess, LinkIosIdSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.LinkIosIdError, LinkIosIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.LinkIosIdSuccess, LinkIosIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.LinkIosIdError, LinkIosIdError);
 
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.LinkCustomIdSuccess, LinkCustomIdSuccess);
-				Singleton<SocketManager>.Instance.Subscribe(ManagerEvents.LinkCustomIdError, LinkCustomIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.LinkCustomIdSuccess, LinkCustomIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Subscribe(ManagerEvents.LinkCustomIdError, LinkCustomIdError);
 
 				SceneManager.activeSceneChanged += ChangedActiveScene;
 			}else{
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.OnConnected, OnConnected);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.OnDisconnected, OnDisconnected);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.OnConnected, OnConnected);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.OnDisconnected, OnDisconnected);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithFacebookSuccess, SigninWithFacebookSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithFacebookError, SigninWithFacebookError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithFacebookSuccess, SigninWithFacebookSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithFacebookError, SigninWithFacebookError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithEmailSuccess, SigninWithEmailSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithEmailError, SigninWithEmailError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithEmailSuccess, SigninWithEmailSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithEmailError, SigninWithEmailError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SignupWithEmailSuccess, SignupWithEmailSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SignupWithEmailError, SignupWithEmailError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SignupWithEmailSuccess, SignupWithEmailSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SignupWithEmailError, SignupWithEmailError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithAndroidIdSuccess, SigninWithAndroidIdSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithAndroidIdError, SigninWithAndroidIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithAndroidIdSuccess, SigninWithAndroidIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithAndroidIdError, SigninWithAndroidIdError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithIosIdSuccess, SigninWithIosIdSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithIosIdError, SigninWithIosIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithIosIdSuccess, SigninWithIosIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithIosIdError, SigninWithIosIdError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithCustomIdSuccess, SigninWithCustomIdSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithCustomIdError, SigninWithCustomIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithCustomIdSuccess, SigninWithCustomIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.SigninWithCustomIdError, SigninWithCustomIdError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.CreateNicknameSuccess, CreateNicknameSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.CreateNicknameError, CreateNicknameError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.CreateNicknameSuccess, CreateNicknameSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.CreateNicknameError, CreateNicknameError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkAndroidIdSuccess, LinkAndroidIdSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkAndroidIdError, LinkAndroidIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkAndroidIdSuccess, LinkAndroidIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkAndroidIdError, LinkAndroidIdError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkIosIdSuccess, LinkIosIdSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkIosIdError, LinkIosIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkIosIdSuccess, LinkIosIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkIosIdError, LinkIosIdError);
 
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkCustomIdSuccess, LinkCustomIdSuccess);
-				Singleton<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkCustomIdError, LinkCustomIdError);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkCustomIdSuccess, LinkCustomIdSuccess);
+				MonoBehaviorHelper<SocketManager>.Instance.Unsubscribe(ManagerEvents.LinkCustomIdError, LinkCustomIdError);
 
 				SceneManager.activeSceneChanged -= ChangedActiveScene;
 			}
@@ -127,12 +127,12 @@ namespace TelneMex.BattleMedal
 			// Socket Connection
 			_isLoading = true;
 
-			if(Singleton<SocketManager>.Instance.CurrentConnectionStatus == SocketConnectionStatus.Connected)
+			if(MonoBehaviorHelper<SocketManager>.Instance.CurrentConnectionStatus == SocketConnectionStatus.Connected)
 			{
 				SocketConnectionSuccess();
 			}else{
-				Singleton<LoadingManager>.Instance.ShowLoadingBar(() => LoadingBarCompleted(), 4, 1, false);
-				Singleton<SocketManager>.Instance.RequestConnect();
+				MonoBehaviorHelper<LoadingManager>.Instance.ShowLoadingBar(() => LoadingBarCompleted(), 4, 1, false);
+				MonoBehaviorHelper<SocketManager>.Instance.RequestConnect();
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace TelneMex.BattleMedal
 			// popup is open.
 			_isLoading = false;
 
-			Singleton<PopupManager>.Instance.Show_OptionalPopup("Connection Failed", "We are sorry, connection failed! \n Try again to connect ?", () => TryAgainToConnect(), "TRY AGAIN", "CANCEL", () => CancelToConnect());
+			MonoBehaviorHelper<PopupManager>.Instance.Show_OptionalPopup("Connection Failed", "We are sorry, connection failed! \n Try again to connect ?", () => TryAgainToConnect(), "TRY AGAIN", "CANCEL", () => CancelToConnect());
 		}
 
 		private void TryAgainToConnect()
@@ -168,13 +168,13 @@ namespace TelneMex.BattleMedal
 
 		private void Step2()
 		{
-			Singleton<LoadingManager>.Instance.ChangeStep(2);
+			MonoBehaviorHelper<LoadingManager>.Instance.ChangeStep(2);
 			Step3();
 		}
 
 		private void Step3()
 		{
-			Singleton<LoadingManager>.Instance.ChangeStep(3);
+			MonoBehaviorHelper<LoadingManager>.Instance.ChangeStep(3);
 
 			// Silent Login
 			_silentLoginActive = TrySilentLogin();
@@ -192,7 +192,7 @@ namespace TelneMex.BattleMedal
 			// true.
 			_silentLoginStatus = status;
 
-			Singleton<LoadingManager>.Instance.ChangeStep(4);
+			MonoBehaviorHelper<LoadingManager>.Instance.ChangeStep(4);
 		}
 
 		private void LoadingBarCompleted()
@@ -203,7 +203,7 @@ namespace TelneMex.BattleMedal
 			{
 				FinalStep();
 			}else{
-				Singleton<LoadingManager>.Instance.CloseLoadingIfDone();
+				MonoBehaviorHelper<LoadingManager>.Instance.CloseLoadingIfDone();
 
 				Publish(ManagerEvents.Login_ShowHomePanel);
 			}
@@ -288,25 +288,25 @@ namespace TelneMex.BattleMedal
 			// The first event argument is the nickname that was accepted.
 			string nickname = (string) args[0];
 
-			Singleton<UserManager>.Instance.SetUserNickname(nickname);
+			MonoBehaviorHelper<UserManager>.Instance.SetUserNickname(nickname);
 
 			// Clearing the flag keeps FinalStep from showing the nickname panel again.
 			_isNewPlayer = false;
 
-			Singleton<SceneController>.Instance.ChangeScene(Scenes.Menu, 0);
+			MonoBehaviorHelper<SceneController>.Instance.ChangeScene(Scenes.Menu, 0);
 		}
 
 		private void CreateNicknameError(params object[] args)
 		{
 			ResponseCode response = (ResponseCode) args[0];
-			Singleton<ErrorMessageManager>.Instance.ShowErrorMessage(response.ToString());
+			MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage(response.ToString());
 		}
 
 		private void LinkAndroidIdSuccess(params object[] args)
 		{
 			UserAndroidDeviceInfo deviceInfo = new UserAndroidDeviceInfo();
 			deviceInfo = (UserAndroidDeviceInfo) args[0];
-			Singleton<UserManager>.Instance.SetAndroidDeviceInfo(deviceInfo);
+			MonoBehaviorHelper<UserManager>.Instance.SetAndroidDeviceInfo(deviceInfo);
 
 			UserDeviceLinkProvider deviceLinkProvider = (UserDeviceLinkProvider)args[1];
 
@@ -326,7 +326,7 @@ namespace TelneMex.BattleMedal
 		{
 			UserIosDeviceInfo deviceInfo = new UserIosDeviceInfo();
 			deviceInfo = (UserIosDeviceInfo) args[0];
-			Singleton<UserManager>.Instance.SetIosDeviceInfo(deviceInfo);
+			MonoBehaviorHelper<UserManager>.Instance.SetIosDeviceInfo(deviceInfo);
 
 			UserDeviceLinkProvider deviceLinkProvider = (UserDeviceLinkProvider)args[1];
 
@@ -342,7 +342,7 @@ namespace TelneMex.BattleMedal
 		{
 			UserCustomIdInfo deviceInfo = new UserCustomIdInfo();
 			deviceInfo = (UserCustomIdInfo) args[0];
-			Singleton<UserManager>.Instance.SetCustomIdInfo(deviceInfo);
+			MonoBehaviorHelper<UserManager>.Instance.SetCustomIdInfo(deviceInfo);
 
 			UserDeviceLinkProvider deviceLinkProvider = (UserDeviceLinkProvider)args[1];
 
@@ -366,7 +366,7 @@ namespace TelneMex.BattleMedal
 			userData = (UserData) args[0];
 			// InitUserData returns whether the account still needs a nickname, and FinalStep reads
 			// that result.
-			_isNewPlayer = Singleton<UserManager>.Instance.InitUserData(userData);
+			_isNewPlayer = MonoBehaviorHelper<UserManager>.Instance.InitUserData(userData);
 
 			// SilentLogin
 			_isDeviceIdLogin = deviceIdLogin;
@@ -390,7 +390,7 @@ namespace TelneMex.BattleMedal
 		private void SigninError(object[] args)
 		{
 			ResponseCode response = (ResponseCode) args[0];
-			Singleton<ErrorMessageManager>.Instance.ShowErrorMessage(response.ToString());
+			MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage(response.ToString());
 		}
 
 		/// <summary>
@@ -416,7 +416,7 @@ namespace TelneMex.BattleMedal
 		private void InitLocalUserDb(UserDeviceLinkProvider deviceLinkProvider)
 		{
 			UserCombinedInfo userCombinedInfo = new UserCombinedInfo();
-			userCombinedInfo = Singleton<UserManager>.Instance.userCombinedInfo;
+			userCombinedInfo = MonoBehaviorHelper<UserManager>.Instance.userCombinedInfo;
 
 			localUserDb = new LocalUserDb();
 			localUserDb.localAuthenticationData.authProvider = userCombinedInfo.AccountInfo.AuthProvider;
@@ -448,12 +448,12 @@ namespace TelneMex.BattleMedal
 		{
 			if(_isNewPlayer)
 			{
-				Singleton<LoadingManager>.Instance.CloseLoadingIfDone();
+				MonoBehaviorHelper<LoadingManager>.Instance.CloseLoadingIfDone();
 
 				Publish(ManagerEvents.Login_ShowNicknamePanel);
 			}else{
 				// Scene Change
-				Singleton<SceneController>.Instance.ChangeScene(Scenes.Menu, 0);
+				MonoBehaviorHelper<SceneController>.Instance.ChangeScene(Scenes.Menu, 0);
 			}
 		}
 

@@ -69,7 +69,7 @@ namespace TelneMex.BattleMedal {
             // Both lookups need an Image and a CursorActor on the button's GameObject; without
             // them these lines throw.
             SigninFacebook_Btn.gameObject.GetComponent<Image>().color = facebookLoginEnable ? ClickableBtn_Color : NonClickableBtn_Color;
-            SigninFacebook_Btn.gameObject.GetComponent<CursorActor>().SelectedCursor = facebookLoginEnable ? Cursors.Cursor_Default : Cursors.Cursor_UnSelected;
+            SigninFacebook_Btn.gameObject.GetComponent<CursorActor>().SelectedCursor = facebookLoginEnable ? Cursors.Clickable : Cursors.Nonclickable;
         }
 
         void Listen() {
@@ -90,8 +90,8 @@ namespace TelneMex.BattleMedal {
 
             // Server results route back through the login manager, which tells this screen to
             // return home or ask for a nickname.
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.Login_ShowHomePanel, (args) => { ShowHomePanel(args); });
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.Login_ShowNicknamePanel, (args) => { ShowNicknamePanel(args); });
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.Login_ShowHomePanel, (args) => { ShowHomePanel(args); });
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.Login_ShowNicknamePanel, (args) => { ShowNicknamePanel(args); });
 
         }
 
@@ -175,7 +175,7 @@ namespace TelneMex.BattleMedal {
 
             // Substring throws if userId is shorter than 11 characters. Example: an id of 24
             // characters keeps its first 11, giving a nickname of 15 characters.
-            var userIdShort = Singleton<UserManager>.Instance.userId.Substring(0, 11);
+            var userIdShort = MonoBehaviorHelper<UserManager>.Instance.userId.Substring(0, 11);
             // The default name skips CheckNickname and is sent as is.
             var nickname = "user" + userIdShort;
             Push(ManagerActorFramework.ManagerEvents.EmitCreateNickname, nickname);
@@ -204,24 +204,24 @@ namespace TelneMex.BattleMedal {
         bool CheckEmailAndPassword(InputField email, InputField password) {
 
             if (string.IsNullOrEmpty(email.text)) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("NullEmail");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("NullEmail");
                 return false;
             }
 
             if (string.IsNullOrEmpty(password.text)) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("NullPassword");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("NullPassword");
                 return false;
             }
 
 
             if (!ValidateEmail(email.text)) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("EmailSyntaxError");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("EmailSyntaxError");
                 return false;
             }
 
             // Passwords need at least 5 characters; no upper bound is checked.
             if (password.text.Length < 5) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("ShortPassword");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("ShortPassword");
                 return false;
             }
 
@@ -234,17 +234,17 @@ namespace TelneMex.BattleMedal {
         bool CheckNickname(InputField nickname) {
 
             if (string.IsNullOrEmpty(nickname.text)) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("NullNickname");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("NullNickname");
                 return false;
             }
 
             if (nickname.text.Length < 3) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("ShortNickname");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("ShortNickname");
                 return false;
             }
 
             if (nickname.text.Length > 15) {
-                Singleton<ErrorMessageManager>.Instance.ShowErrorMessage("LongNickname");
+                MonoBehaviorHelper<ErrorMessageManager>.Instance.ShowErrorMessage("LongNickname");
                 return false;
             }
 

@@ -53,13 +53,13 @@ namespace TelneMex.BattleMedal
         public void InitCurrentWeapon()
         {
             /// Primary Weapon init
-            primaryWeaponData = Singleton<AssetManager>.Instance.Get_Weapon(primaryWeaponId).WeaponData;
+            primaryWeaponData = MonoBehaviorHelper<AssetManager>.Instance.Get_Weapon(primaryWeaponId).WeaponData;
             primaryWeaponInfo = new WeaponInfo();
             primaryWeaponInfo.BulletsLeft = primaryWeaponData.WeaponStatistic.BulletsPerClip;
             primaryWeaponInfo.ClipsLeft = primaryWeaponData.WeaponStatistic.NumberOfClips;
 
             /// Secondary Weapon init
-            secondaryWeaponData = Singleton<AssetManager>.Instance.Get_Weapon(secondaryWeaponId).WeaponData;
+            secondaryWeaponData = MonoBehaviorHelper<AssetManager>.Instance.Get_Weapon(secondaryWeaponId).WeaponData;
             secondaryWeaponInfo = new WeaponInfo();
             secondaryWeaponInfo.BulletsLeft = secondaryWeaponData.WeaponStatistic.BulletsPerClip;
             secondaryWeaponInfo.ClipsLeft = secondaryWeaponData.WeaponStatistic.NumberOfClips;

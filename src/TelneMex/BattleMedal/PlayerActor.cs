@@ -36,7 +36,7 @@ namespace TelneMex.BattleMedal
             InitComponents();
 
             CharacterManager.Setup(playerData);
-            CharacterManager.CharacterCollisionActor.Setup(Singleton<UserManager>.Instance.userId);
+            CharacterManager.CharacterCollisionActor.Setup(MonoBehaviorHelper<UserManager>.Instance.userId);
             PlayerControllerActor.Setup(CharacterManager, 10f);
             PlayerWeaponActor.Setup(CharacterManager, playerData.character.PrimaryWeaponId, playerData.character.SecondaryWeaponId, playerData.isPrimaryWeapon);
         }

@@ -88,10 +88,10 @@ namespace TelneMex.BattleMedal
             if (status == true)
             {
                 // Start Actor - Commands => Get actor commands
-                Singleton<GameSceneManager>.Instance.Subscribe(ManagerEvents.InitPlayerUi, InitPlayerUi);
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.PlayerUiStatus, PlayerUiStatus);
+                MonoBehaviorHelper<GameSceneManager>.Instance.Subscribe(ManagerEvents.InitPlayerUi, InitPlayerUi);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.PlayerUiStatus, PlayerUiStatus);
                 // from players, all Publish events
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.UpdateUi_AmmoInfo, UpdateUi_AmmoInfo);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.UpdateUi_AmmoInfo, UpdateUi_AmmoInfo);
 
                 // Scene events
                 UnityEngine.SceneManagement.SceneManager.activeSceneChanged += ChangedActiveScene;
@@ -99,10 +99,10 @@ namespace TelneMex.BattleMedal
             else
             {
                 // Stop Actor - Commands => Stop actor commands
-                Singleton<GameSceneManager>.Instance.Unsubscribe(ManagerEvents.InitPlayerUi, InitPlayerUi);
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.PlayerUiStatus, PlayerUiStatus);
+                MonoBehaviorHelper<GameSceneManager>.Instance.Unsubscribe(ManagerEvents.InitPlayerUi, InitPlayerUi);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.PlayerUiStatus, PlayerUiStatus);
                 // from players, all Publish events
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.UpdateUi_AmmoInfo, UpdateUi_AmmoInfo);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.UpdateUi_AmmoInfo, UpdateUi_AmmoInfo);
 
                 // Scene events
                 UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= ChangedActiveScene;

@@ -19,7 +19,7 @@ namespace TelneMex.BattleMedal
 
         private void Listen()
         {
-            Singleton<HomeSceneManager>.Instance.Subscribe(ManagerEvents.ShowMenuProfile, ShowMenuProfile);
+            MonoBehaviorHelper<HomeSceneManager>.Instance.Subscribe(ManagerEvents.ShowMenuProfile, ShowMenuProfile);
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace TelneMex.BattleMedal
         /// </summary>
         public void ShowMenuProfile(object[] args)
         {
-            Nickname_Txt.text = Singleton<UserManager>.Instance.userCombinedInfo.Profile.Nickname;
+            Nickname_Txt.text = MonoBehaviorHelper<UserManager>.Instance.userCombinedInfo.Profile.Nickname;
         }
     }
 }

@@ -39,34 +39,34 @@ namespace TelneMex.BattleMedal
             if(status == true)
             {
                 // Widget events
-                Singleton<EffectsManager>.Instance.Subscribe(ManagerEvents.EffectSoundFx, EffectSoundFx);
-                Singleton<GameSceneManager>.Instance.Subscribe(ManagerEvents.ChangeMusic, ChangeMusic);
+                MonoBehaviorHelper<EffectsManager>.Instance.Subscribe(ManagerEvents.EffectSoundFx, EffectSoundFx);
+                MonoBehaviorHelper<GameSceneManager>.Instance.Subscribe(ManagerEvents.ChangeMusic, ChangeMusic);
 
                 // Fire sounds
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
-                Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
+                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
 
                 // Opponent sounds
-                Singleton<OpponentsManager>.Instance.Subscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
-                Singleton<OpponentsManager>.Instance.Subscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
+                MonoBehaviorHelper<OpponentsManager>.Instance.Subscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
+                MonoBehaviorHelper<OpponentsManager>.Instance.Subscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
 
-                Singleton<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.ShellSoundFx, ShellSoundFx);
+                MonoBehaviorHelper<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.ShellSoundFx, ShellSoundFx);
             }
             else
             {
                 // Widget events
-                Singleton<EffectsManager>.Instance.Unsubscribe(ManagerEvents.EffectSoundFx, EffectSoundFx);
-                Singleton<GameSceneManager>.Instance.Unsubscribe(ManagerEvents.ChangeMusic, ChangeMusic);
+                MonoBehaviorHelper<EffectsManager>.Instance.Unsubscribe(ManagerEvents.EffectSoundFx, EffectSoundFx);
+                MonoBehaviorHelper<GameSceneManager>.Instance.Unsubscribe(ManagerEvents.ChangeMusic, ChangeMusic);
 
                 // Fire sounds
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
-                Singleton<PlayerManager>.Instance.Unsubscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
 
                 // Opponent sounds
-                Singleton<OpponentsManager>.Instance.Unsubscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
-                Singleton<OpponentsManager>.Instance.Unsubscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
+                MonoBehaviorHelper<OpponentsManager>.Instance.Unsubscribe(ManagerEvents.ShootSoundFx, ShootSoundFx);
+                MonoBehaviorHelper<OpponentsManager>.Instance.Unsubscribe(ManagerEvents.ReloadSoundFx, ReloadSoundFx);
 
-                Singleton<BattlePrefabsManager>.Instance.Unsubscribe(ManagerEvents.ShellSoundFx, ShellSoundFx);
+                MonoBehaviorHelper<BattlePrefabsManager>.Instance.Unsubscribe(ManagerEvents.ShellSoundFx, ShellSoundFx);
             }
         }
 

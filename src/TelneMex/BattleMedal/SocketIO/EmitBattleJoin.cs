@@ -24,7 +24,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitBattleJoin() { }
         public void Start()
         {
-            Singleton<BattleManager>.Instance.Subscribe(ManagerEvents.EmitBattleJoin, Emit);
+            MonoBehaviorHelper<BattleManager>.Instance.Subscribe(ManagerEvents.EmitBattleJoin, Emit);
         }
 
         public void Emit(object[] args)

@@ -17,7 +17,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public void Start()
         {
             // Emits only after Start has run and BattleManager raises EmitBattleLeave.
-            Singleton<BattleManager>.Instance.Subscribe(ManagerEvents.EmitBattleLeave, Emit);
+            MonoBehaviorHelper<BattleManager>.Instance.Subscribe(ManagerEvents.EmitBattleLeave, Emit);
         }
 
         public void Emit(object[] args)

@@ -10,7 +10,7 @@ namespace TelneMex.BattleMedal.SocketIO {
 
         string data;
         void Start() {
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitCreateNickname, (args) => { Emit(args); });
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitCreateNickname, (args) => { Emit(args); });
         }
 
         public void Emit(params object[] args) {

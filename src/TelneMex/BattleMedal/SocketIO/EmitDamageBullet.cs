@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitDamageBullet() { }
         public void Start()
         {
-            Singleton<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.EmitDamageBullet, Emit);
+            MonoBehaviorHelper<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.EmitDamageBullet, Emit);
         }
 
         public void Emit(object[] args)

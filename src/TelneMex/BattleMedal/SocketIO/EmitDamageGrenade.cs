@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
 
         public void Start()
         {
-            Singleton<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.EmitDamageGrenade, Emit);
+            MonoBehaviorHelper<BattlePrefabsManager>.Instance.Subscribe(ManagerEvents.EmitDamageGrenade, Emit);
         }
 
         public void Emit(object[] args)

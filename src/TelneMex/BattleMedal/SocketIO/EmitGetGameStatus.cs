@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
         {
             // The subscription is made on GameSceneManager, so this class only reacts to events in
             // that scene.
-            Singleton<GameSceneManager>.Instance.Subscribe(ManagerEvents.EmitGetGameStatus, Emit);
+            MonoBehaviorHelper<GameSceneManager>.Instance.Subscribe(ManagerEvents.EmitGetGameStatus, Emit);
         }
 
         public void Emit(object[] args)

@@ -9,7 +9,7 @@ namespace TelneMex.BattleMedal.SocketIO {
 
         string data;
         void Start() {
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitLinkAndroidId, (args) => { Emit(args); });
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitLinkAndroidId, (args) => { Emit(args); });
         }
 
         public void Emit(params object[] args) {

@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitPlayerController() { }
         public void Start()
         {
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerController, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerController, Emit);
         }
 
         public void Emit(object[] args)

@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitPlayerGrenade() { }
         public void Start()
         {
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerGrenade, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerGrenade, Emit);
         }
 
         public void Emit(object[] args)

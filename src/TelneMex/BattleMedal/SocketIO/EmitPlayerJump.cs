@@ -17,7 +17,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public void Start()
         {
             // Emits only after Start has subscribed to PlayerManager.
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerJump, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerJump, Emit);
         }
 
         public void Emit(object[] args)

@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitPlayerRespawn() { }
         public void Start()
         {
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerRespawn, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerRespawn, Emit);
         }
 
         public void Emit(object[] args)

@@ -18,7 +18,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitPlayerShoot() { }
         public void Start()
         {
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerShoot, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerShoot, Emit);
         }
 
         public void Emit(object[] args)

@@ -17,7 +17,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public EmitPlayerWeaponChange() { }
         public void Start()
         {
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerWeaponChange, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerWeaponChange, Emit);
         }
 
         public void Emit(object[] args)

@@ -17,7 +17,7 @@ namespace TelneMex.BattleMedal.SocketIO
         public void Start()
         {
             // Emits only after Start has subscribed to PlayerManager.
-            Singleton<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerWeaponReload, Emit);
+            MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerEvents.EmitPlayerWeaponReload, Emit);
         }
 
         public void Emit(object[] args)

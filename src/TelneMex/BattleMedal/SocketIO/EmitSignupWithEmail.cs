@@ -11,7 +11,7 @@ namespace TelneMex.BattleMedal.SocketIO {
         string data;
         public void Start() {
 
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitSignupWithEmail, (args) => { Emit(args); });
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitSignupWithEmail, (args) => { Emit(args); });
         }
 
         public void Emit(params object[] args) {

@@ -8,7 +8,7 @@ namespace TelneMex.BattleMedal.SocketIO {
     public class EmitUnlinkAndroidId : ManagerActorFramework.Actor<SocketManager>, ISocketEmit {
 
         void Start() {
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitUnlinkAndroidId, (args) => { Emit(args); });
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.EmitUnlinkAndroidId, (args) => { Emit(args); });
         }
 
         public void Emit(params object[] args) {

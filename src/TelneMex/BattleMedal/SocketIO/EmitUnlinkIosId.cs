@@ -19,7 +19,7 @@ namespace TelneMex.BattleMedal.SocketIO
         {
             // The subscription is made in Start, so login-scene events raised before this object
             // starts are not emitted.
-            Singleton<LoginSceneManager>.Instance.Subscribe(ManagerEvents.EmitUnlinkIosId, Emit);
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Subscribe(ManagerEvents.EmitUnlinkIosId, Emit);
         }
 
         public void Emit(object[] args)
