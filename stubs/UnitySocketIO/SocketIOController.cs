@@ -39,7 +39,8 @@ namespace UnitySocketIO
 
             client.ConnectAsync().ContinueWith(task =>
             {
-                if (task.IsFaulted || !client.Connected)
+                // A refused or timed-out attempt ends the task with an error.
+                if (task.IsFaulted || task.IsCanceled)
                 {
                     receive("disconnect", null);
                 }

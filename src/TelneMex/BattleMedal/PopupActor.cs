@@ -76,6 +76,7 @@ namespace TelneMex.BattleMedal
         // Help Method - Show Standart Popup
         private void Show_StandartPopup(object[] args)
         {
+            Clear();
             currentPopupType = PopupType.Standart;
             var _title = (string)args[0];
             var _message = (string)args[1];
@@ -86,10 +87,6 @@ namespace TelneMex.BattleMedal
             Message_Txt.text = _message;
             OkBtn_Txt.text = _okBtnText;
 
-            // Clear also resets currentPopupType, so ClosePopup does nothing for this popup and a
-            // close request is ignored. Clear also runs after the texts are set but before the
-            // callbacks are stored.
-            Clear();
             OkAction = _okAct;
 
             ShowClose_Popup(true);        // Show popup panel
@@ -99,6 +96,7 @@ namespace TelneMex.BattleMedal
         // Help Method - Show Optional Popup
         private void Show_OptionalPopup(object[] args)
         {
+            Clear();
             currentPopupType = PopupType.Optional;
             var _title = (string)args[0];
             var _message = (string)args[1];
@@ -114,7 +112,6 @@ namespace TelneMex.BattleMedal
             YesBtn_Txt.text = _yesBtnText;
             NoBtn_Txt.text = _noBtnText;
 
-            Clear();
             YesAction = _yesAct;
             NoAction = _noAct;
 
