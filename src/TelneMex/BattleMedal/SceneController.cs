@@ -64,10 +64,13 @@ namespace TelneMex.BattleMedal
             async.allowSceneActivation = false;
             float gameTime = Time.time;
 
-            while (gameTime + _waitTime > Time.time)
+            // At least one frame passes, so StartCoroutine has returned and stored its handle in
+            // _sceneChangeInProgress before it is cleared below; a later change is then accepted.
+            do
             {
                 yield return null;
             }
+            while (gameTime + _waitTime > Time.time);
 
             async.allowSceneActivation = true;
             _sceneChangeInProgress = null;
