@@ -135,5 +135,53 @@ namespace Game.Tests
             Assert.Equal("Bye", NewWebSocketException(codeAndMessage, Enum.Parse(code, "Away"), "Bye").Message);
             Assert.Equal("An exception has occurred.", NewWebSocketException(Type.EmptyTypes).Message);
         }
+    
+        [Fact]
+        public void RecursiveSetters_ReachDescendants_GetOrAddAddsOnce_ToHexDropsAlpha()
+        {
+            GameObject root = new GameObject("root");
+            GameObject hidden = new GameObject("hidden");
+            hidden.transform.SetParent(root.transform);
+            SpriteRenderer hiddenRenderer = hidden.AddComponent<SpriteRenderer>();
+            hidden.SetActive(false);
+            SpriteRenderer rootRenderer = root.GetOrAddComponent<SpriteRenderer>();
+
+            root.SetLayerRecursively(8);
+            root.SetVisualRecursively(false);
+
+            Assert.Equal(8, hidden.layer);
+            Assert.False(rootRenderer.enabled);
+            Assert.True(hiddenRenderer.enabled);
+            Assert.Same(rootRenderer, root.GetOrAddComponent<SpriteRenderer>());
+            Assert.Equal("#FF8000", new Color32(255, 128, 0, 64).ToHex());
+        }
+
+        /// <summary>
+        /// A mover between InterpolatedTransform and its updater moves one unit a physics step;
+        /// halfway through the next step the object shows halfway between the last two steps.
+        /// </summary>
+        [Fact]
+        public void InterpolatedTransform_ShowsTheObjectBetweenTheLastTwoPhysicsSteps()
+        {
+            GameObject moving = new GameObject("moving");
+            moving.AddComponent<InterpolatedTransform>();
+            moving.AddComponent<StepMover>();
+            moving.AddComponent<InterpolatedTransformUpdater>();
+
+            Engine.Step(0.03f);
+            float first = moving.transform.position.x;
+            Engine.Step(0.02f);
+
+            Assert.Equal(0.5f, first, 3);
+            Assert.Equal(1.5f, moving.transform.position.x, 3);
+        }
+
+        private sealed class StepMover : MonoBehaviour
+        {
+            private void FixedUpdate()
+            {
+                transform.position = transform.position + new Vector3(1f, 0f, 0f);
+            }
+        }
     }
 }

@@ -56,11 +56,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALinkedCustomIdSignsInToTheSameAccountOnTheNextConnection()
+        public void ALinkedCustomIdSignsInToTheSameAccountOnTheNextConnection_UntilItIsUnlinked()
         {
             Build(_server.Url);
             _socketObject.AddComponent<EmitSigninWithCustomId>();
             _socketObject.AddComponent<EmitLinkCustomId>();
+            _socketObject.AddComponent<EmitUnlinkCustomId>();
             Connect();
 
             string guest = SignInAsGuest();
@@ -71,9 +72,14 @@ namespace Game.Tests
             Next(ManagerEvents.OnConnected);
             Login(ManagerEvents.EmitSigninWithCustomId, (UserCustomIdInfo)linked[0]);
             UserData silent = (UserData)Next(ManagerEvents.SigninWithCustomIdSuccess)[0];
+            Login(ManagerEvents.EmitUnlinkCustomId, null);
+            Next(ManagerEvents.UnlinkCustomIdSuccess);
+            Login(ManagerEvents.EmitSigninWithCustomId, (UserCustomIdInfo)linked[0]);
+            UserData unlinked = (UserData)Next(ManagerEvents.SigninWithCustomIdSuccess)[0];
 
             Assert.Equal(UserDeviceLinkProvider.CustomId, linked[1]);
             Assert.Equal(guest, silent.userId);
+            Assert.NotEqual(guest, unlinked.userId);
         }
 
         [Fact]
@@ -109,6 +115,7 @@ namespace Game.Tests
             _socketObject.AddComponent<OnOpponentController>();
             _socketObject.AddComponent<OnBulletDamage>();
             _socketObject.AddComponent<OnBulletDead>();
+            _socketObject.AddComponent<OnBattleChat>();
             Connect();
 
             string ours = SignInAsGuest();
@@ -138,6 +145,8 @@ namespace Game.Tests
             ExportBulletDeadData dead = (ExportBulletDeadData)Next(ManagerEvents.OnBulletDead)[0];
             chat.Emit(new object[] { "hello there" });
             Assert.True(RunUntil(() => received.ContainsKey("battle_chat"), Timeout), "battle_chat did not reach the other player");
+            await other.EmitAsync("battle_chat", "hi back");
+            string answer = (string)Next(ManagerEvents.OnBattleChat)[0];
 
             Assert.Equal(theirs, joined.playerId);
             Assert.Equal(theirs, moved.playerId);
@@ -146,6 +155,7 @@ namespace Game.Tests
             Assert.Equal(40f, damage.opponentHealth);
             Assert.Equal(new[] { ours, theirs }, new[] { dead.ownerId, dead.opponentId });
             Assert.EndsWith(": hello there", JsonDocument.Parse(received["battle_chat"]).RootElement.GetProperty("data").GetString());
+            Assert.EndsWith(": hi back", answer);
         }
 
         [Fact]
