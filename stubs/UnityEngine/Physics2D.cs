@@ -408,7 +408,7 @@ namespace UnityEngine
                     colliders[i].GetBox(out Vector2 min, out Vector2 max);
                     if (Overlaps(min, max, mins[j], maxs[j]))
                     {
-                        PushOut(rb, min, max, mins[j], maxs[j]);
+                        PushOut(rb, min, max, mins[j], maxs[j], dt);
                     }
                 }
             }
@@ -433,18 +433,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the body out along the axis of least penetration and stops its motion into the box.
+        /// Moves the body out on the side it entered from (the axis on which this step's move took it
+        /// inside, else the axis of least penetration) and stops its motion into the box.
         /// </summary>
-        private static void PushOut(Rigidbody2D rb, Vector2 min, Vector2 max, Vector2 staticMin, Vector2 staticMax)
+        private static void PushOut(Rigidbody2D rb, Vector2 min, Vector2 max, Vector2 staticMin, Vector2 staticMax, float dt)
         {
+            Vector2 v = rb.velocity;
+            bool enteredX = max.x - v.x * dt <= staticMin.x || min.x - v.x * dt >= staticMax.x;
+            bool enteredY = max.y - v.y * dt <= staticMin.y || min.y - v.y * dt >= staticMax.y;
             float overlapX = Math.Min(max.x, staticMax.x) - Math.Max(min.x, staticMin.x);
             float overlapY = Math.Min(max.y, staticMax.y) - Math.Max(min.y, staticMin.y);
             Transform t = rb.transform;
-            Vector2 v = rb.velocity;
-            if (overlapX < overlapY)
+            if (enteredX != enteredY ? enteredX : overlapX < overlapY)
             {
-                float dir = (min.x + max.x) < (staticMin.x + staticMax.x) ? -1f : 1f;
-                t.position += new Vector3(dir * overlapX, 0f, 0f);
+                float dir = enteredX ? -Math.Sign(v.x) : (min.x + max.x) < (staticMin.x + staticMax.x) ? -1f : 1f;
+                t.position += new Vector3(dir < 0f ? staticMin.x - max.x : staticMax.x - min.x, 0f, 0f);
                 if (v.x * dir < 0f)
                 {
                     rb.velocity = new Vector2(0f, v.y);
@@ -452,8 +455,8 @@ namespace UnityEngine
             }
             else
             {
-                float dir = (min.y + max.y) < (staticMin.y + staticMax.y) ? -1f : 1f;
-                t.position += new Vector3(0f, dir * overlapY, 0f);
+                float dir = enteredY ? -Math.Sign(v.y) : (min.y + max.y) < (staticMin.y + staticMax.y) ? -1f : 1f;
+                t.position += new Vector3(0f, dir < 0f ? staticMin.y - max.y : staticMax.y - min.y, 0f);
                 if (v.y * dir < 0f)
                 {
                     rb.velocity = new Vector2(v.x, 0f);
