@@ -14,13 +14,17 @@ namespace TelneMex.BattleMedal
         public BodyPart Part = BodyPart.Unkown;
 
         /// <summary>
-        /// Each call adds another trigger collider, so call it once per body part.
+        /// The first call adds the trigger collider; a later one (a respawn) keeps it.
         /// </summary>
         public void InitCollider(string ownerId)
         {
             OwnerId = ownerId;
 
-            PolygonCollider2D collider = gameObject.AddComponent<PolygonCollider2D>();
+            PolygonCollider2D collider = GetComponent<PolygonCollider2D>();
+            if (collider == null)
+            {
+                collider = gameObject.AddComponent<PolygonCollider2D>();
+            }
             collider.isTrigger = true;
         }
     }

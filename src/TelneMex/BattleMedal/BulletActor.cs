@@ -37,7 +37,7 @@ namespace TelneMex.BattleMedal
 
         /// <summary>
         /// Direction comes from the spawn rotation's z angle; facing left negates it, so 30 degrees
-        /// becomes (-0.87, -0.5) times Speed.
+        /// becomes (-0.87, -0.5) times Speed. The bullet dies BulletDistance seconds later.
         /// </summary>
         private void Setup()
         {
@@ -57,6 +57,9 @@ namespace TelneMex.BattleMedal
 
             Rb = GetComponent<Rigidbody2D>();
             Rb.velocity = dir * _bulletData.BulletStatistic.Speed;
+
+            _destructionTime = _bulletData.BulletStatistic.BulletDistance;
+            _destructionStatus = true;
         }
 
         private void Update()

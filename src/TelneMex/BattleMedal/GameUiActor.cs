@@ -43,7 +43,7 @@ namespace TelneMex.BattleMedal {
             if (status) {
                 MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
             } else {
-                MonoBehaviorHelper<PlayerManager>.Instance.Subscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
+                MonoBehaviorHelper<PlayerManager>.Instance.Unsubscribe(ManagerActorFramework.ManagerEvents.ShowDeadPanel, ShowDeadPanel);
             }
         }
 

@@ -97,7 +97,7 @@ namespace TelneMex.BattleMedal
         {
             _characterManager.CharacterWeaponActor.SpawnBullets(shootExportData.bullets, shootExportData.playerId, shootExportData.bulletData, shootExportData.facingRight, BulletSpawnPoint);
             _characterManager.CharacterWeaponActor.SpawnShell(GetPos(shootExportData.shellSpawnPos.posX, shootExportData.shellSpawnPos.posY), GetZRot(shootExportData.shellAngle), shootExportData.bulletData.BulletType, shootExportData.shellAngle, shootExportData.shellAddForce, shootExportData.shellTorque, shootExportData.facingRight);
-            Push(ManagerEvents.ShootSoundFx, shootExportData.bulletData.BulletType, BulletSpawnPoint);
+            Push(ManagerEvents.ShootSoundFx, shootExportData.bulletData.BulletType, BulletSpawnPoint.position);
         }
 
         public void OnGrenade(ExportGrenadeSpawnData exportGrenadeSpawnData)

@@ -85,8 +85,9 @@ namespace TelneMex.BattleMedal
             // it until the knockback timer clears it.
             finalPlayerSpeed = playerSpeed - _decreasePlayerSpeed;
 
-            // Subscribing registers handlers on the shared manager instances; Listen(false) is the
-            // only path that removes them.
+            // Handlers from an earlier Setup (a respawn runs it again) are removed first, so each
+            // input reaches one handler.
+            Listen(false);
             Listen(true);
         }
         // FUNC - Init //

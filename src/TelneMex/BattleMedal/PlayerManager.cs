@@ -114,8 +114,9 @@ namespace TelneMex.BattleMedal
             playerActor.CharacterManager.CharacterHealthActor.UpdateHealth(t.opponentHealth);
 
             // Effect strength is the gap between the stored health and the new value, e.g. stored
-            // 100 and new 70 gives 30; playerData.health is not updated here.
+            // 100 and new 70 gives 30; the new value is then stored for the next hit.
             var health = playerData.health - t.opponentHealth;
+            playerData.health = t.opponentHealth;
 
             Publish(ManagerEvents.IncreaseDamageEffect, health);
         }
@@ -144,6 +145,7 @@ namespace TelneMex.BattleMedal
                 return;
 
             playerActor.CharacterManager.CharacterHealthActor.UpdateHealth(t.opponentHealth);
+            playerData.health = t.opponentHealth;
             Publish(ManagerEvents.IncreaseDamageEffect, t.takenDamage);
         }
 

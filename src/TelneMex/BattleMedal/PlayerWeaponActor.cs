@@ -71,6 +71,8 @@ namespace TelneMex.BattleMedal
 
             InitCurrentWeapon();
 
+            // A respawn runs Setup again: the earlier handlers are removed first.
+            Listen(false);
             Listen(true);
         }
 
@@ -162,6 +164,7 @@ namespace TelneMex.BattleMedal
             currentBulletData.BulletType = currentWeaponType;
             currentBulletData.BulletStatistic.Damage = currentWeaponData.WeaponStatistic.Damage;
             currentBulletData.BulletStatistic.Speed = currentWeaponData.WeaponStatistic.Speed;
+            currentBulletData.BulletStatistic.BulletDistance = currentWeaponData.WeaponStatistic.BulletDistance;
             currentBulletData.BulletStatistic.BulletImpactForce = currentWeaponData.WeaponStatistic.BulletImpactForce;
         }
 
