@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using TelneMex.BattleMedal;
 using UnityEngine;
@@ -136,6 +137,7 @@ namespace Host
                 }
                 Text text = obj.GetComponent<Text>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) { line.Append(" text=\"" + text.text + "\""); }
+                if (text != null && !text.color.Equals(Color.white)) { line.Append(" color=" + text.color); }
                 TMPro.TextMeshPro tmp = obj.GetComponent<TMPro.TextMeshPro>();
                 if (tmp != null && !string.IsNullOrEmpty(tmp.text)) { line.Append(" text=\"" + tmp.text + "\""); }
                 InputField input = obj.GetComponent<InputField>();
@@ -144,6 +146,12 @@ namespace Host
                 if (image != null && image.fillAmount < 1f) { line.Append(string.Format(CultureInfo.InvariantCulture, " fill={0:0.##}", image.fillAmount)); }
                 CharacterHealthActor health = obj.GetComponent<CharacterHealthActor>();
                 if (health != null) { line.Append(string.Format(CultureInfo.InvariantCulture, " health={0:0.#}", health.CurrentHealth)); }
+                CanvasGroup group = obj.GetComponent<CanvasGroup>();
+                if (group != null) { line.Append(string.Format(CultureInfo.InvariantCulture, " alpha={0:0.##}", group.alpha)); }
+                PlayerWeaponActor weapon = obj.GetComponent<PlayerWeaponActor>();
+                if (weapon != null && weapon.currentWeaponData.WeaponStatistic != null) { line.Append(Ammo(weapon)); }
+                OpponentWeaponActor opponentWeapon = obj.GetComponent<OpponentWeaponActor>();
+                if (opponentWeapon != null && opponentWeapon.currentWeaponData.Name != null) { line.Append(" weapon=" + opponentWeapon.currentWeaponData.Name); }
                 Animator animator = obj.GetComponent<Animator>();
                 if (animator != null && animator.LastTrigger != null) { line.Append(" trigger=" + animator.LastTrigger); }
                 AudioSource audio = obj.GetComponent<AudioSource>();
@@ -151,6 +159,15 @@ namespace Host
                 dump.AppendLine(line.ToString());
             }
             return dump.ToString();
+        }
+
+        /// <summary>
+        /// The weapon in hand, its clip and clips (kept in a private field) and the grenades left.
+        /// </summary>
+        private static string Ammo(PlayerWeaponActor weapon)
+        {
+            WeaponInfo info = (WeaponInfo)typeof(PlayerWeaponActor).GetField("currentWeaponInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(weapon);
+            return " weapon=" + weapon.currentWeaponData.Name + " ammo=" + info.BulletsLeft + "/" + info.ClipsLeft + " grenades=" + PlayerManager.Instance.playerData.grenadeAmount;
         }
 
         private static string Path(Transform transform)

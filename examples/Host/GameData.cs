@@ -19,6 +19,8 @@ namespace Host
         public PrefabList_Asset PrefabList;
         public SoundList_Asset SoundList;
         public Dictionary<string, Cursor_Asset> Cursors = new Dictionary<string, Cursor_Asset>();
+        public GameObject LeaderboardItem;
+        public GameObject LeaderboardSpecialItem;
 
         private readonly Dictionary<string, float> _soundLengths;
 
