@@ -23,7 +23,7 @@ namespace Host
             Dictionary<string, GameObject> effects = new Dictionary<string, GameObject>();
             foreach (WeaponCategory_Asset category in new[] { data.ItemList.Pistol_Category, data.ItemList.Shotgun_Category, data.ItemList.Smg_Category, data.ItemList.Lmg_Category, data.ItemList.Sniper_Category })
             {
-                category.Bullet_Obj = Moving(category.CategoryName + "_Bullet_Obj", "Bullet", new Vector2(1f, 0.1f), 0f);
+                category.Bullet_Obj = Moving(category.CategoryName + "_Bullet_Obj", "Bullet", new Vector2(1.2f, 0.1f), 0f);
                 category.Bullet_Obj.AddComponent<BulletActor>();
                 category.Muzzle_Obj = Engine.CreatePrefab(category.CategoryName + "_Muzzle_Obj");
                 MuzzleActor muzzle = category.Muzzle_Obj.AddComponent<MuzzleActor>();
@@ -167,12 +167,14 @@ namespace Host
         }
 
         /// <summary>
-        /// Moved by its controller from the server's snapshots, so its body is kinematic.
+        /// Moved by its controller from the server's snapshots, with no Rigidbody2D: blasts push
+        /// only the players' own bodies. Its static box lies inside the body parts, so a bullet
+        /// reaches a part before the box stops it.
         /// </summary>
         private static GameObject OpponentObj()
         {
             Character c = CharacterObj<OpponentActor>("OpponentObj", "Opponent");
-            c.Root.AddComponent<Rigidbody2D>().isKinematic = true;
+            c.Root.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 1.6f);
             c.Root.GetComponent<CharacterHealthActor>().isOpponent = true;
             OpponentControllerActor controller = c.Root.GetComponent<OpponentControllerActor>();
             controller.GroundCheck = c.GroundCheck;
