@@ -416,6 +416,7 @@ io.on("connection", (socket) => {
         }
         toOthers("updateDailyLeaderboard", { userId: acc.userId, leaderboardPlayerData: leaderboard.get(acc.userId) });
         toOthers("opponent_joined", { playerId: acc.userId, player: data });
+        toOthers("info_message", (acc.nickname || "A player") + " joined the battle");
     });
 
     on("battle_leave", () => {

@@ -405,10 +405,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job20_KillFeedAndBonus_ShowAndHide()
+        public void Job20_InfoKillFeedAndBonus_ShowAndHide()
         {
-            Other = new OtherPlayer(Server.Url);
             EnterBattle();
+            Other = new OtherPlayer(Server.Url);
+            Wait(() => Find("InfoMessage").GetComponentsInChildren<Text>()[0].text == Other.Nickname + " joined the battle", "the info banner shows");
 
             BulletDamageData kill = new BulletDamageData { ownerId = OurId, opponentId = Other.Id, bodyPart = BodyPart.Body };
             kill.bulletData.BulletStatistic.Damage = 100;
