@@ -34,6 +34,8 @@ namespace Game.Tests
             _client = new PlainClient(url);
             _client.OnAny((name, response) => _events.Enqueue((name, response.GetValue(0).Clone())));
             _client.ConnectAsync().Wait();
+            // The connect task can end before the client counts as connected; emits wait for it.
+            for (int i = 0; i < 1500 && !_client.Connected; i++) { Thread.Sleep(10); }
             Emit("signin_with_customId", new { CustomId = Guid.NewGuid().ToString() });
             Id = Await("signin_with_customId_result").GetProperty("data").GetProperty("userId").GetString();
             Emit("create_nickname", Nickname);

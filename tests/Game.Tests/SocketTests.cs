@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 using ManagerActorFramework;
 using TelneMex.BattleMedal;
@@ -128,6 +129,7 @@ namespace Game.Tests
             ConcurrentDictionary<string, string> received = new ConcurrentDictionary<string, string>();
             other.OnAny((name, response) => received[name] = response.GetValue(0).GetRawText());
             await other.ConnectAsync();
+            Assert.True(SpinWait.SpinUntil(() => other.Connected, TimeSpan.FromSeconds(Timeout)), "the other player did not connect");
             await other.EmitAsync("signin_with_customId", new { CustomId = Guid.NewGuid().ToString() });
             Assert.True(RunUntil(() => received.ContainsKey("signin_with_customId_result"), Timeout), "the other player was not signed in");
             string theirs = JsonDocument.Parse(received["signin_with_customId_result"]).RootElement.GetProperty("data").GetProperty("userId").GetString();
