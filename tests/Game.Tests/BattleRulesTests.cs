@@ -86,6 +86,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FacingLeft_AnUpwardAimFiresAndThrowsUpAndLeft()
+        {
+            EnterBattle();
+            Face(false);
+            Do("mousepos 20 1080");
+            RunFor(0.2);
+
+            Press("mouse 0");
+            List<Vector2> bullets = All("_bullet").Select(b => b.GetComponent<Rigidbody2D>().velocity).ToList();
+            Press("key F");
+            Vector2 grenade = Find("_grenade").GetComponent<Rigidbody2D>().velocity;
+
+            Assert.NotEmpty(bullets);
+            Assert.All(bullets, v => Assert.True(v.x < 0f && v.y > 0f, "bullet velocity " + v));
+            Assert.True(grenade.x < 0f && grenade.y > 0f, "grenade velocity " + grenade);
+        }
+
+        [Fact]
         public void Grenade_ForceIsTheHoldInMillisecondsAtLeast500_HalfAgainWhileMoving()
         {
             EnterBattle();

@@ -36,8 +36,8 @@ namespace TelneMex.BattleMedal
         }
 
         /// <summary>
-        /// Direction comes from the spawn rotation's z angle; facing left negates it, so 30 degrees
-        /// becomes (-0.87, -0.5) times Speed. The bullet dies BulletDistance seconds later.
+        /// Direction comes from the spawn rotation's z angle; facing left mirrors it on x only, so 30
+        /// degrees becomes (-0.87, 0.5) times Speed. The bullet dies BulletDistance seconds later.
         /// </summary>
         private void Setup()
         {
@@ -53,7 +53,7 @@ namespace TelneMex.BattleMedal
             Vector2 dir =
                 new Vector2(x, y);
 
-            dir *= _facingRight ? 1 : -1;
+            dir.x *= _facingRight ? 1 : -1;
 
             Rb = GetComponent<Rigidbody2D>();
             Rb.velocity = dir * _bulletData.BulletStatistic.Speed;

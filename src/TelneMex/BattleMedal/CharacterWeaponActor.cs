@@ -183,8 +183,8 @@ namespace TelneMex.BattleMedal
             Vector2 dir =
                 GetDirection(grenadeSpawnData.angle);
 
-            // Throw direction mirrors on x and y for left-facing throws, matching BulletActor.
-            dir *= grenadeSpawnData.isFacingRight ? 1 : -1;
+            // Throw direction mirrors on x only for left-facing throws, matching BulletActor.
+            dir.x *= grenadeSpawnData.isFacingRight ? 1 : -1;
 
             Rigidbody2D r =
                 obj.GetComponent<Rigidbody2D>();
