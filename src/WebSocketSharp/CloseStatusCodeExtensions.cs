@@ -9,31 +9,31 @@ namespace WebSocketSharp
     {
       switch (code) {
         case CloseStatusCode.Normal:
-          return "The connection closed normally.";
+          return "The connection ended as intended, its work done.";
         case CloseStatusCode.Away:
-          return "The endpoint is going away.";
+          return "The other side is leaving, as a server shutting down or a page closing does.";
         case CloseStatusCode.ProtocolError:
-          return "A WebSocket protocol error has occurred.";
+          return "The other side broke the rules of the WebSocket protocol.";
         case CloseStatusCode.UnsupportedData:
-          return "Unsupported data has been received.";
+          return "A frame carried a kind of data this side does not take.";
         case CloseStatusCode.Undefined:
-          return "An undefined close status code was used.";
+          return "Close code 1004 is reserved and means nothing yet.";
         case CloseStatusCode.NoStatus:
-          return "No status code was actually present.";
+          return "The close frame held no status code.";
         case CloseStatusCode.Abnormal:
-          return "An exception has occurred.";
+          return "The link was lost before any closing handshake took place.";
         case CloseStatusCode.InvalidData:
-          return "Invalid data has been received.";
+          return "A message's content did not match its type, such as text that is not UTF-8.";
         case CloseStatusCode.PolicyViolation:
-          return "A policy violation has occurred.";
+          return "A message went against the receiving side's policy.";
         case CloseStatusCode.TooBig:
-          return "A too big message has been received.";
+          return "A message was larger than the receiving side can handle.";
         case CloseStatusCode.MandatoryExtension:
-          return "The client did not receive the extension it expected from the server.";
+          return "The server did not agree to an extension the client needs.";
         case CloseStatusCode.ServerError:
-          return "The server got an internal error.";
+          return "The server met a fault of its own and gave up on the request.";
         case CloseStatusCode.TlsHandshakeFailure:
-          return "An error has occurred during a TLS handshake.";
+          return "The TLS handshake failed, so the connection could not be secured.";
         default:
           return string.Empty;
       }

@@ -1,4 +1,4 @@
-// Plain stand-in for the game server: Socket.IO on 127.0.0.1, everything kept in memory (see docs/protocol.md section 2).
+// Plain stand-in for the game server: Socket.IO on 127.0.0.1, everything kept in memory.
 "use strict";
 
 const crypto = require("crypto");

@@ -130,10 +130,10 @@ namespace Game.Tests
                 .GetProperty("Code").PropertyType;
             Type[] codeAndMessage = { code, typeof(string) };
 
-            Assert.Equal("A too big message has been received.",
+            Assert.Equal("A message was larger than the receiving side can handle.",
                 NewWebSocketException(codeAndMessage, Enum.Parse(code, "TooBig"), null).Message);
             Assert.Equal("Bye", NewWebSocketException(codeAndMessage, Enum.Parse(code, "Away"), "Bye").Message);
-            Assert.Equal("An exception has occurred.", NewWebSocketException(Type.EmptyTypes).Message);
+            Assert.Equal("The link was lost before any closing handshake took place.", NewWebSocketException(Type.EmptyTypes).Message);
         }
     
         [Fact]
