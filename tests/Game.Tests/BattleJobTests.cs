@@ -293,8 +293,8 @@ namespace Game.Tests
             WeaponStatistic stats = Weapon.WeaponStatistic;
             Press("mouse 0");
 
-            Press("key R");
             float pressed = Time.time;
+            Press("key R");
             Wait(() => Sounds(Weapon.WeaponType + "_Reload_Audio").Count == 1, "the reload sound plays");
             Wait(() => ammo.Last().Bullets == stats.BulletsPerClip, "the clip is refilled");
 
