@@ -48,6 +48,22 @@ namespace Game.Tests
 
             Assert.True(RunUntil(() => Shown("Home_Panel")));
             Assert.False(Shown("Loading_Panel"));
+
+            // Step1 again while connected, as a retry may do, runs the bar again.
+            MonoBehaviorHelper<LoginSceneManager>.Instance.Step1();
+            Assert.True(RunUntil(() => Shown("TapToScreen_Obj")));
+            Tap();
+            Assert.True(RunUntil(() => Shown("Home_Panel") && !Shown("Loading_Panel")));
+
+            // A bar that closed itself on the tap takes the next tap too.
+            int done = 0;
+            for (int i = 0; i < 2; i++)
+            {
+                MonoBehaviorHelper<LoadingManager>.Instance.ShowLoadingBar(() => done++, 1, 1);
+                Assert.True(RunUntil(() => Shown("TapToScreen_Obj")));
+                Tap();
+            }
+            Assert.Equal(2, done);
         }
 
         [Fact]
@@ -184,6 +200,10 @@ namespace Game.Tests
             Do("click Yes_Btn");
             Assert.Equal("yes", ran);
             Assert.False(Shown("Popup_Panel"));
+
+            popups.Show_StandartPopup("First", "Message", "Next", () => popups.Show_StandartPopup("Second", "Message", "Fine", () => ran = "second"));
+            Do("click Ok_Btn");
+            Assert.Equal("Second", Text("Title_Txt"));
         }
 
         #endregion

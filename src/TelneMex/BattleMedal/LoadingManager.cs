@@ -63,9 +63,9 @@ namespace TelneMex.BattleMedal
         /// </summary>
         public void ShowLoadingBar(Action done, int maxStep, int currentStep = 0, bool closeAfterDone = true)
         {
-            // A new request during loading resets the state, and the previous done callback is
-            // dropped.
-            if (_isLoading)
+            // A new request during loading, or after a finished load that was not closed, resets
+            // the state, and the previous done callback is dropped.
+            if (_isLoading || _isReady)
             {
                 ResetProgress();
             }
@@ -111,9 +111,9 @@ namespace TelneMex.BattleMedal
         /// </summary>
         private void UpdateCurrentStep()
         {
-            // Integer division: with maxStep 3 and step 2 the result is (100/3)*2 = 66, so the bar
-            // stops at 0.66. maxStep must be positive, or this throws DivideByZeroException.
-            float destValue = (100 / _maxStep) * _currentStep;
+            // With maxStep 3 and step 3 the result is (100/3)*3 = 100, so the last step fills the
+            // bar. maxStep must be positive.
+            float destValue = (100f / _maxStep) * _currentStep;
             // Animates from the bar's current fill, so a step change in mid-animation continues
             // smoothly.
             _startValue = LoadingBar_Img.fillAmount;

@@ -126,12 +126,12 @@ namespace TelneMex.BattleMedal
 		{
 			// Socket Connection
 			_isLoading = true;
+			MonoBehaviorHelper<LoadingManager>.Instance.ShowLoadingBar(() => LoadingBarCompleted(), 4, 1, false);
 
 			if(MonoBehaviorHelper<SocketManager>.Instance.CurrentConnectionStatus == SocketConnectionStatus.Connected)
 			{
 				SocketConnectionSuccess();
 			}else{
-				MonoBehaviorHelper<LoadingManager>.Instance.ShowLoadingBar(() => LoadingBarCompleted(), 4, 1, false);
 				MonoBehaviorHelper<SocketManager>.Instance.RequestConnect();
 			}
 		}

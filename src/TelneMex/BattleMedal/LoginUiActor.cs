@@ -51,8 +51,8 @@ namespace TelneMex.BattleMedal {
         /// Local part: alphanumeric runs optionally joined by single plus, minus, underscore or
         /// dot; domain ends with a dot and a 2 to 17 character alphanumeric label.
         /// </summary>
-        string emailPattern = "^([0-9a-zA-Z]([\\+\\-_\\.][0-9a-zA-Z]+)*)+"
-            + "@(([0-9a-zA-Z][-\\w]*[0-9a-zA-Z]*\\.)+[a-zA-Z0-9]{2,17})$";
+        string emailPattern = "^[0-9a-zA-Z]+([\\+\\-_\\.][0-9a-zA-Z]+)*"
+            + "@(([0-9a-zA-Z][-\\w]*\\.)+[a-zA-Z0-9]{2,17})$";
 
         void Awake() {
             // Listeners are wired before opening the first panel, so manager events raised later

@@ -151,20 +151,20 @@ namespace TelneMex.BattleMedal
         // FUNC - Buttons (Ok - Yes - No Buttons)
         private void Ok_BtnClick()
         {
-            // The callback runs before the panel hides. Any popup opened from inside the callback
-            // is therefore hidden immediately.
-            if (OkAction != null) { OkAction(); }
+            // The panel hides before the callback runs, so a popup opened from inside the callback
+            // stays shown.
             ShowClose_Popup(false);
+            if (OkAction != null) { OkAction(); }
         }
         private void No_BtnClick()
         {
-            if (NoAction != null) { NoAction(); }
             ShowClose_Popup(false);
+            if (NoAction != null) { NoAction(); }
         }
         private void Yes_BtnClick()
         {
-            if (YesAction != null) { YesAction(); }
             ShowClose_Popup(false);
+            if (YesAction != null) { YesAction(); }
         }
     }
 }

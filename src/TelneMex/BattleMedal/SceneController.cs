@@ -35,9 +35,9 @@ namespace TelneMex.BattleMedal
         // Main Change Scene Func
         public void ChangeScene(Scenes nextScene, float waitTime = 0)
         {
-            // Only the coroutine is guarded. Between fade-out start and SceneFadeCompleted, a
-            // second call still overwrites _nextScene and _waitTime.
-            if ((_sceneChangeInProgress != null))
+            // A requested scene stays in _nextScene until the change ends, so a second call during
+            // the fade-out is refused too.
+            if ((_sceneChangeInProgress != null) || (_nextScene != Scenes.Null))
             {
                 Debug.LogError("Zaten bir sahne geçiş isteği var, ikinci istek reddedildi!");
                 return;
@@ -78,6 +78,7 @@ namespace TelneMex.BattleMedal
             // This runs before activation completes, so GetActiveScene still returns the scene
             // being left. That is what PreviousScene then records.
             Update_SceneData(_nextScene);
+            _nextScene = Scenes.Null;
         }
 
         // Scene loaded
