@@ -941,7 +941,7 @@ namespace UnityEngine
             return co;
         }
 
-        private static void StopCoroutines(MonoBehaviour owner)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_coroutines)
             {
@@ -1192,6 +1192,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this);
         }
     }
 

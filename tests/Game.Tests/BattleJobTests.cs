@@ -131,7 +131,7 @@ namespace Game.Tests
         /// <summary>
         /// Login: tap, guest, skip the nickname; Menu: Battle; then waits for our player standing.
         /// </summary>
-        protected void EnterBattle()
+        protected void EnterBattle(Action onBattleSceneLoaded = null)
         {
             GameScenes.Register(Server.Url);
             Engine.LoadScene("Login");
@@ -143,6 +143,11 @@ namespace Game.Tests
             Do("click NicknameSkipForNow_Btn");
             Wait(() => Find("Battle_Btn") != null, "the menu opens");
             Do("click Battle_Btn");
+            if (onBattleSceneLoaded != null)
+            {
+                Wait(() => MonoBehaviorHelper<BattleManager>.Instance != null, "the battle scene loads");
+                onBattleSceneLoaded();
+            }
             Wait(() => MonoBehaviorHelper<PlayerManager>.Instance?.playerActor != null, "our player spawns");
             Wait(() => Position.y < 1.01f, "our player stands on the ground");
         }
@@ -222,6 +227,17 @@ namespace Game.Tests
             Assert.Same(MonoBehaviorHelper<AssetManager>.Instance.Get_Weapon(Weapon.Id).Main_img, Player.CharacterManager.CharacterWeaponActor.Weapon_Img.sprite);
             Assert.Equal(Data.nickname, Player.CharacterManager.Name_Tmp.text);
             Assert.Equal(100f, Player.CharacterManager.CharacterHealthActor.CurrentHealth);
+        }
+
+        [Fact]
+        public void Job10_AJoinBeforeTheRosterThatListsThePlayer_LeavesOneOpponentThatFollows()
+        {
+            Other = new OtherPlayer(Server.Url);
+            EnterBattle(() => MonoBehaviorHelper<BattleManager>.Instance.Subscribe(ManagerEvents.SpawnOpponentsInBattle, args =>
+                MonoBehaviorHelper<SocketManager>.Instance.Publish(ManagerEvents.OnOpponentJoined, new ExportPlayerJoined { playerId = Other.Id, player = ((Dictionary<string, PlayerData>)args[0])[Other.Id] })));
+
+            Assert.Single(All("Opponent:" + Other.Id));
+            PlaceOther(Position.x + 3f);
         }
 
         [Fact]
@@ -308,6 +324,8 @@ namespace Game.Tests
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
+            var ammo = RecordAmmo();
+            Press("mouse 0");
 
             Press("key Q");
             Wait(() => Weapon.Id == Data.character.SecondaryWeaponId, "the secondary weapon is in hand");
@@ -316,6 +334,10 @@ namespace Game.Tests
             Assert.Equal(Weapon.Positions.Bullet_SpawnPos.posX, Player.PlayerWeaponActor.BulletSpawnPoint.localPosition.x);
             Assert.True(Player.PlayerWeaponActor.ArmL.activeSelf);
             Wait(() => Other.Got("opponent_weapon_changed").Any(c => !c.GetProperty("isPrimaryWeapon").GetBoolean()), "the other sees the change");
+
+            Press("key Q");
+            Wait(() => Weapon.Id == Data.character.PrimaryWeaponId, "the primary weapon is back in hand");
+            Assert.Equal(Weapon.WeaponStatistic.BulletsPerClip - 1, ammo.Last().Bullets);
         }
 
         [Fact]

@@ -141,8 +141,8 @@ namespace TelneMex.BattleMedal
                 TrackTarget();
             }
 
-            // Moves the offset by 30 units per second toward ShotDistance, so a 3 to -3 swing
-            // takes about 0.2 seconds.
+            // Moves the offset by 30 units per second toward ShotDistance, stopping on it, so a 3
+            // to -3 swing takes about 0.2 seconds.
             if (_newDistance)
             {
                 if (ShotDistance > 0f)
@@ -153,7 +153,7 @@ namespace TelneMex.BattleMedal
                     }
                     else
                     {
-                        _currentDistance += Time.deltaTime * _currentSpeed;
+                        _currentDistance = Mathf.Min(_currentDistance + Time.deltaTime * _currentSpeed, ShotDistance);
                     }
                 }
                 else
@@ -164,16 +164,16 @@ namespace TelneMex.BattleMedal
                     }
                     else
                     {
-                        _currentDistance -= Time.deltaTime * _currentSpeed;
+                        _currentDistance = Mathf.Max(_currentDistance - Time.deltaTime * _currentSpeed, ShotDistance);
                     }
                 }
             }
 
-            // Shake falls by a fixed step per tick: 25 power gives 0.25, gone after ten ticks of
-            // 0.025.
+            // Shake falls by a fixed step per tick down to 0: 25 power gives 0.25, gone after ten
+            // ticks of 0.025.
             if (_shakePower > 0f)
             {
-                _shakePower -= _shakeDecay;
+                _shakePower = Mathf.Max(_shakePower - _shakeDecay, 0f);
             }
         }
 

@@ -153,7 +153,7 @@ namespace TelneMex.BattleMedal
 
         /// <summary>
         /// Joins are not gated by CanIGoOn, so a join can spawn even before the roster arrives; if
-        /// the roster later holds the same id, Dictionary.Add throws.
+        /// the roster later holds the same id, Spawn leaves the copy already there.
         /// </summary>
         private void OnOpponentJoined(object[] args)
         {
@@ -163,11 +163,13 @@ namespace TelneMex.BattleMedal
         }
 
         /// <summary>
-        /// Dictionary.Add throws on a duplicate id, so each id must be spawned at most once while
-        /// it is still in the map.
+        /// An id already in the map is not spawned again, so each id has one copy while it is in
+        /// the map.
         /// </summary>
         public void Spawn(string opponentId, PlayerData opponentData)
         {
+            if (opponentsInBattle.ContainsKey(opponentId)) { return; }
+
             Vector2 opponentPosition = new Vector2(opponentData.controllerData.posX, opponentData.controllerData.posY);
 
             GameObject opponentObject = Instantiate(AssetManager.Instance.PrefabList.OpponentObj, opponentPosition,
@@ -268,15 +270,14 @@ namespace TelneMex.BattleMedal
         }
 
         /// <summary>
-        /// Skips the null check so a respawn still passes the gate for an entry whose actor
-        /// compares equal to null.
+        /// Keeps the null check, so an entry whose actor compares equal to null is not respawned.
         /// </summary>
         private void OnOpponentRespawn(object[] args)
         {
             var t = new ExportPlayerRespawn();
             t = (ExportPlayerRespawn) args[0];
 
-            if (CanIGoOn(t.playerId, false))
+            if (CanIGoOn(t.playerId))
             {
                 Respawn(t.playerId, t.playerData);
             }

@@ -113,16 +113,16 @@ namespace TelneMex.BattleMedal
 
         private void FixedUpdate()
         {
-            // Falling gets fallMultiplier extra gravity and rising gets jumpMultiplier. With
-            // gravity -9.81 and fallMultiplier 2.5, about -24.5 units per second squared is added
-            // while falling.
+            // Falling gets fallMultiplier extra gravity and rising gets jumpMultiplier, per physics
+            // step. With gravity -9.81 and fallMultiplier 2.5, about -24.5 units per second squared
+            // is added while falling.
             if (Rb.velocity.y < 0)
             {
-                Rb.velocity += Vector2.up * Physics2D.gravity.y * fallMultiplier * Time.smoothDeltaTime;
+                Rb.velocity += Vector2.up * Physics2D.gravity.y * fallMultiplier * Time.deltaTime;
             }
             else if (Rb.velocity.y > 0)
             {
-                Rb.velocity += Vector2.up * Physics2D.gravity.y * jumpMultiplier * Time.smoothDeltaTime;
+                Rb.velocity += Vector2.up * Physics2D.gravity.y * jumpMultiplier * Time.deltaTime;
             }
             
             // Gravity shaping above runs even when movement is disabled, so a frozen player still

@@ -110,19 +110,25 @@ namespace TelneMex.BattleMedal
 
         // FUNC - Weapon
         // Init Current Weapon
-        public void InitCurrentWeapon()
+        public void InitCurrentWeapon(bool keepAmmo = false)
         {
-            // Both weapons are reloaded from asset data, so calling this resets ammo to full for
-            // any WeaponInfo not preserved elsewhere.
+            // Both weapons are reloaded from asset data; their ammo is reset to full unless
+            // keepAmmo is set, as a weapon change does.
             primaryWeaponData = AssetManager.Instance.Get_Weapon(primaryWeaponId).WeaponData;
-            primaryWeaponInfo = new WeaponInfo();
-            primaryWeaponInfo.BulletsLeft = primaryWeaponData.WeaponStatistic.BulletsPerClip;
-            primaryWeaponInfo.ClipsLeft = primaryWeaponData.WeaponStatistic.NumberOfClips;
+            if (!keepAmmo)
+            {
+                primaryWeaponInfo = new WeaponInfo();
+                primaryWeaponInfo.BulletsLeft = primaryWeaponData.WeaponStatistic.BulletsPerClip;
+                primaryWeaponInfo.ClipsLeft = primaryWeaponData.WeaponStatistic.NumberOfClips;
+            }
 
             secondaryWeaponData = AssetManager.Instance.Get_Weapon(secondaryWeaponId).WeaponData;
-            secondaryWeaponInfo = new WeaponInfo();
-            secondaryWeaponInfo.BulletsLeft = secondaryWeaponData.WeaponStatistic.BulletsPerClip;
-            secondaryWeaponInfo.ClipsLeft = secondaryWeaponData.WeaponStatistic.NumberOfClips;
+            if (!keepAmmo)
+            {
+                secondaryWeaponInfo = new WeaponInfo();
+                secondaryWeaponInfo.BulletsLeft = secondaryWeaponData.WeaponStatistic.BulletsPerClip;
+                secondaryWeaponInfo.ClipsLeft = secondaryWeaponData.WeaponStatistic.NumberOfClips;
+            }
 
             // Current data and info alias the primary or secondary objects. Firing and reloading
             // therefore change the selected weapon's stored WeaponInfo directly.
@@ -328,15 +334,15 @@ namespace TelneMex.BattleMedal
             bool primaryWeapon = (bool)args[0];
             bool temp = primaryWeapon;
 
-            // The outgoing weapon's ammo is stored back before reinitialising. InitCurrentWeapon
-            // then rebuilds both infos from asset data.
+            // The outgoing weapon's ammo is stored back before reinitialising, and InitCurrentWeapon
+            // keeps both infos.
             if (isPrimaryWeapon)
                 primaryWeaponInfo = currentWeaponInfo;
             else
                 secondaryWeaponInfo = currentWeaponInfo;
 
             isPrimaryWeapon = temp;
-            InitCurrentWeapon();
+            InitCurrentWeapon(true);
         }
 
         // Help Method - Player Weapon Change Error
@@ -379,11 +385,13 @@ namespace TelneMex.BattleMedal
 
             _isReloading = true;
             Push(ManagerEvents.ReloadSoundFx, currentWeaponData.WeaponType, transform.position);
-            // A weapon change during this wait still refills whichever weapon is current when the
-            // wait ends.
-            yield return new WaitForSeconds(currentWeaponData.WeaponStatistic.ReloadTime);
-            currentWeaponInfo.BulletsLeft = currentWeaponData.WeaponStatistic.BulletsPerClip;
-            currentWeaponInfo.ClipsLeft -= 1;
+            // The weapon in hand now is the one refilled, even if a weapon change ends during the
+            // wait.
+            WeaponData reloadedData = currentWeaponData;
+            WeaponInfo reloadedInfo = currentWeaponInfo;
+            yield return new WaitForSeconds(reloadedData.WeaponStatistic.ReloadTime);
+            reloadedInfo.BulletsLeft = reloadedData.WeaponStatistic.BulletsPerClip;
+            reloadedInfo.ClipsLeft -= 1;
             _isReloading = false;
 
             Push(ManagerEvents.UpdateUi_AmmoInfo, currentWeaponInfo.BulletsLeft, currentWeaponInfo.ClipsLeft);

@@ -180,7 +180,9 @@ namespace TelneMex.BattleMedal
         /// <param name="sceneMusic"></param>
         public void PlayMusic(Musics sceneMusic)
         {
-            // A Musics value not listed leaves the current track playing.
+            // The fade-in of the track before stops, so one fade raises the volume. A Musics value
+            // not listed leaves the current track playing.
+            StopAllCoroutines();
             switch (sceneMusic)
             {
                 case Musics.Home:
