@@ -8,7 +8,7 @@ public static class WeaponAndHeadAngles {
   /// <summary>
   /// The weapon range is 100 degrees wide, from 30 to 130.
   /// </summary>
-  public const int MinWeapondAngle = 30;
+  public const int MinWeaponAngle = 30;
   public const int MaxWeaponAngle = 130;
 
 

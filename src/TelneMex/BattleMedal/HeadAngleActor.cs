@@ -15,7 +15,7 @@ namespace TelneMex.BattleMedal
         public float JoystickHeadAngle(float joystickVertical)
         {
             float headAngle = joystickVertical * 25f;
-            headAngle = Mathf.Clamp(headAngle, -40f, 40f);
+            headAngle = Mathf.Clamp(headAngle, WeaponAndHeadAngles.MinHeadAngle, WeaponAndHeadAngles.MaxHeadAngle);
 
             Quaternion headRotation = Quaternion.Euler(0f, 0f, headAngle);
             HeadObj.localRotation = headRotation;
@@ -38,7 +38,7 @@ namespace TelneMex.BattleMedal
             // about 19.6.
             float headAngle = Mathf.Atan(deltaY);
             headAngle *= 25f;
-            headAngle = Mathf.Clamp(headAngle, -40f, 40f);
+            headAngle = Mathf.Clamp(headAngle, WeaponAndHeadAngles.MinHeadAngle, WeaponAndHeadAngles.MaxHeadAngle);
 
             Quaternion headRotation = Quaternion.Euler(0f, 0f, headAngle);
             HeadObj.localRotation = headRotation;

@@ -38,27 +38,27 @@ namespace TelneMex.BattleMedal
             {
                 case WeaponType.Pistol:
                     anim.SetTrigger(AnimatorEvents.AnimPistol);
-                    destroyTime = 0.085f;
+                    destroyTime = AnimatorEvents.AnimPistol_time;
                     break;
 
                 case WeaponType.Shotgun:
                     anim.SetTrigger(AnimatorEvents.AnimShotgun);
-                    destroyTime = 0.125f;
+                    destroyTime = AnimatorEvents.AnimShotgun_time;
                     break;
 
                 case WeaponType.Smg:
                     anim.SetTrigger(AnimatorEvents.AnimSmg);
-                    destroyTime = 0.125f;
+                    destroyTime = AnimatorEvents.AnimSmg_time;
                     break;
 
                 case WeaponType.Lmg:
                     anim.SetTrigger(AnimatorEvents.AnimLmg);
-                    destroyTime = 0.125f;
+                    destroyTime = AnimatorEvents.AnimLmg_time;
                     break;
 
                 case WeaponType.Sniper:
                     anim.SetTrigger(AnimatorEvents.AnimSniper);
-                    destroyTime = 0.085f;
+                    destroyTime = AnimatorEvents.AnimSniper_time;
                     break;
 
                 // An unknown type plays nothing and is destroyed after the default 1 second.

@@ -20,7 +20,7 @@ namespace TelneMex.BattleMedal
         /// Expected interval between snapshots, in seconds. The lerp reaches its target after this
         /// much time.
         /// </summary>
-        float _timePerUpdate = 0.03f;
+        float _timePerUpdate = GlobalStrings.timePerUpdateController;
         float _lastUpdateTime;
 
         ControllerExportData _controllerExportData;

@@ -228,7 +228,7 @@ namespace TelneMex.BattleMedal
                 SendControllerData();
                 // Controller state is sent at most once every 0.03 seconds, which is about 33
                 // packets per second, and only while canMove is true.
-                _nextSendControllerData = Time.time + 0.03f; // 0.03 = ~1/30 sec.(30 packet per second)
+                _nextSendControllerData = Time.time + GlobalStrings.timePerUpdateController;
             }
         }
 

@@ -36,19 +36,19 @@ namespace TelneMex.BattleMedal
 			switch (weaponType)
 			{
 				case WeaponType.Pistol:
-					_selectedWeaponAngle = -80f;
+					_selectedWeaponAngle = WeaponAndHeadAngles.DefaultAnglePistol;
 					break;
 				case WeaponType.Shotgun:
-					_selectedWeaponAngle = -40f;
+					_selectedWeaponAngle = WeaponAndHeadAngles.DefaultAngleShotgun;
 					break;
 				case WeaponType.Smg:
-					_selectedWeaponAngle = -40f;
+					_selectedWeaponAngle = WeaponAndHeadAngles.DefaultAngleSmg;
 					break;
 				case WeaponType.Lmg:
-					_selectedWeaponAngle = -40f;
+					_selectedWeaponAngle = WeaponAndHeadAngles.DefaultAngleLmg;
 					break;
 				case WeaponType.Sniper:
-					_selectedWeaponAngle = -40f;
+					_selectedWeaponAngle = WeaponAndHeadAngles.DefaultAngleSniper;
 					break;
 			}
 
@@ -75,7 +75,7 @@ namespace TelneMex.BattleMedal
 			// Each unit of joystick input adds 25 degrees. With a base of -40, input 1 gives 25 +
 			// 40 = 65 degrees. The result is kept between 30 and 130.
 			float finalAngle = (joystickVertical * 25) + (_selectedWeaponAngle * -1);
-			finalAngle = Mathf.Clamp(finalAngle, 30, 130);
+			finalAngle = Mathf.Clamp(finalAngle, WeaponAndHeadAngles.MinWeaponAngle, WeaponAndHeadAngles.MaxWeaponAngle);
 
 			Quaternion localEulerAngle = Quaternion.Euler(0, 0, finalAngle);
 			RightHandObj.localRotation = localEulerAngle;
@@ -95,7 +95,7 @@ namespace TelneMex.BattleMedal
 			var radian = Mathf.Atan(mousePosition.y - BulletSpawnObj.position.y);
 
 			float finalAngle = (radian * 25) + (_selectedWeaponAngle * -1);
-			finalAngle = Mathf.Clamp(finalAngle, 30, 130);
+			finalAngle = Mathf.Clamp(finalAngle, WeaponAndHeadAngles.MinWeaponAngle, WeaponAndHeadAngles.MaxWeaponAngle);
 
 			Quaternion localEulerAngle = Quaternion.Euler(0, 0, finalAngle);
 			RightHandObj.localRotation = localEulerAngle;
