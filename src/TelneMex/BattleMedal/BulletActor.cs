@@ -42,7 +42,7 @@ namespace TelneMex.BattleMedal
         private void Setup()
         {
             float angle =
-                transform.rotation.eulerAngles.z * Mathf.Deg2Rad * 1;
+                transform.rotation.eulerAngles.z * Mathf.Deg2Rad;
 
             float x =
                 Mathf.Cos(angle);
@@ -158,9 +158,7 @@ namespace TelneMex.BattleMedal
             posData.posX = transform.position.x;
             posData.posY = transform.position.y;
 
-            BulletDamageData d = new BulletDamageData { ownerId = _ownerId, opponentId = opponentId, damagePos = posData, bodyPart = part, bulletData = _bulletData };
-
-            return d;
+            return new BulletDamageData { ownerId = _ownerId, opponentId = opponentId, damagePos = posData, bodyPart = part, bulletData = _bulletData };
         }
     }
 }

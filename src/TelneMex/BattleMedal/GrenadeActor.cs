@@ -124,9 +124,7 @@ namespace TelneMex.BattleMedal
             posData.posX = transform.position.x;
             posData.posY = transform.position.y;
 
-            GrenadeDamageData d = new GrenadeDamageData { ownerId = _ownerId, affectedPlayerId = affectedPlayerId, damagePos = posData, wearoff = wearoff };
-
-            return d;
+            return new GrenadeDamageData { ownerId = _ownerId, affectedPlayerId = affectedPlayerId, damagePos = posData, wearoff = wearoff };
         }
     }
 }

@@ -91,7 +91,7 @@ namespace TelneMex.BattleMedal
             }
         }
 
-        private void ShowPlayer(int order, string nickkname, int score, bool isOurPlayer = false)
+        private void ShowPlayer(int order, string nickname, int score, bool isOurPlayer = false)
         {
             // The special prefab is used only for our player outside the top five.
             GameObject item_ObjPrefab = (isOurPlayer && order > 5) ? LeaderboardPlayerSpecialItem_Obj : LeaderboardPlayerItem_Obj;
@@ -104,7 +104,7 @@ namespace TelneMex.BattleMedal
 
             LeaderboardPlayer_Item item = item_Obj.GetComponent<LeaderboardPlayer_Item>(); 
             // Requires the prefab to carry a LeaderboardPlayer_Item component.
-            item.InitItem(order.ToString(), nickkname, score.ToString(), playerColor);
+            item.InitItem(order.ToString(), nickname, score.ToString(), playerColor);
         }
 
         private void DestroySpawnedItems()

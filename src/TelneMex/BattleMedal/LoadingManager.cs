@@ -117,7 +117,7 @@ namespace TelneMex.BattleMedal
             // Animates from the bar's current fill, so a step change in mid-animation continues
             // smoothly.
             _startValue = LoadingBar_Img.fillAmount;
-            _destinationValue = (float)destValue / 100;
+            _destinationValue = destValue / 100;
             _currentProgress = 0;
             _isValueChanged = true;
         }

@@ -59,7 +59,7 @@ namespace TelneMex.BattleMedal
 
         // Player Current State // Player Value
         public bool canMove { get; private set; }
-        public bool _isMoving { get; private set; }
+        public bool isMoving { get; private set; }
 
         // Player Jump Value
         public float jumpForce = 20f;
@@ -139,11 +139,11 @@ namespace TelneMex.BattleMedal
                 // On the joystick, movement starts only past 0.8 of horizontal deflection. Once
                 // started it continues until the stick is released, even if deflection drops below
                 // 0.8.
-                if (!_isMoving && _joystick.isClicked) { _isMoving = Mathf.Abs(_joystick.Horizontal) > 0.8f; }
+                if (!isMoving && _joystick.isClicked) { isMoving = Mathf.Abs(_joystick.Horizontal) > 0.8f; }
 
-                if (!_joystick.isClicked && _isMoving) { _isMoving = false; }
+                if (!_joystick.isClicked && isMoving) { isMoving = false; }
 
-                _currentSpeed = _isMoving ? finalPlayerSpeed : 0;
+                _currentSpeed = isMoving ? finalPlayerSpeed : 0;
                 // A horizontal value of exactly 0 counts as left, but speed is already 0 when not
                 // moving, so the sign has no effect then.
                 _currentSpeed *= _joystick.Horizontal > 0 ? 1 : -1;
@@ -151,11 +151,11 @@ namespace TelneMex.BattleMedal
                 // Movement
                 Rb.velocity = new Vector2(_currentSpeed, Rb.velocity.y);
 
-                _animMove = _isMoving ? Mathf.Abs(_currentSpeed) : 0;
+                _animMove = isMoving ? Mathf.Abs(_currentSpeed) : 0;
                 _characterManager.CharacterAnimActor.Anim.SetFloat(AnimatorEvents.AnimSpeed, _animMove);
 
                 // Direction
-                if ((_joystick.Horizontal > (_isMoving ? 0f : 0.2f) && !_characterManager.isFacingRight) || (_joystick.Horizontal < (_isMoving ? 0f : -0.2f) && _characterManager.isFacingRight))
+                if ((_joystick.Horizontal > (isMoving ? 0f : 0.2f) && !_characterManager.isFacingRight) || (_joystick.Horizontal < (isMoving ? 0f : -0.2f) && _characterManager.isFacingRight))
                 {
                     Flip();
                 }
@@ -170,7 +170,7 @@ namespace TelneMex.BattleMedal
 
                 // Any nonzero axis value counts as moving, including the smoothed tail of GetAxis
                 // after a key is released.
-                _isMoving = x > 0 || x < 0 ? true : false;
+                isMoving = x > 0 || x < 0 ? true : false;
 
                 _animMove = x;
                 _currentSpeed = x * finalPlayerSpeed;
@@ -269,7 +269,7 @@ namespace TelneMex.BattleMedal
             else
             {
                 _currentWeaponAngle = _characterManager.WeaponAngleActor.WasdWeaponAngle();
-                _currentHeadAngle = _characterManager.HeadAngleActor.WasdHeadAngle(_isMoving, _characterManager.isFacingRight, () =>
+                _currentHeadAngle = _characterManager.HeadAngleActor.WasdHeadAngle(isMoving, _characterManager.isFacingRight, () =>
                 {
                     Flip();
                 });
@@ -285,7 +285,7 @@ namespace TelneMex.BattleMedal
 
             // While moving, knockback lowers top speed for args[1] seconds. While standing, it
             // pushes the body opposite to the facing direction with force × 100.
-            if (_isMoving)
+            if (isMoving)
             {
                 // Decrease player speed
                 _decreasePlayerSpeed = _knockbackForce;
@@ -352,7 +352,7 @@ namespace TelneMex.BattleMedal
 
             CData.posX = transform.position.x;
             CData.posY = transform.position.y;
-            CData.isMoving = _isMoving;
+            CData.isMoving = isMoving;
             CData.facingRight = _characterManager.isFacingRight;
             CData.headAngle = _currentHeadAngle;
             CData.weaponAngle = _currentWeaponAngle;

@@ -115,10 +115,10 @@ namespace TelneMex.BattleMedal
 
             // Effect strength is the gap between the stored health and the new value, e.g. stored
             // 100 and new 70 gives 30; the new value is then stored for the next hit.
-            var health = playerData.health - t.opponentHealth;
+            var damageTaken = playerData.health - t.opponentHealth;
             playerData.health = t.opponentHealth;
 
-            Publish(ManagerEvents.IncreaseDamageEffect, health);
+            Publish(ManagerEvents.IncreaseDamageEffect, damageTaken);
         }
 
         private void OnBulletDead(object[] args)

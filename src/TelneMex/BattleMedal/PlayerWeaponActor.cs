@@ -185,8 +185,8 @@ namespace TelneMex.BattleMedal
             float angle = currentWeaponData.WeaponStatistic.Accuracy;
             float randomAngle = BulletSpawnPoint.eulerAngles.z;
             // Spread is ±Accuracy degrees around the spawn point's rotation. The extra 0.1 keeps
-            // the range non-empty when Accuracy is 0, for example 30 gives 29.9 to 30.1 with
-            // Accuracy 0... more exactly 30 to 30.1.
+            // the range non-empty when Accuracy is 0, for example 30 gives 30 to 30.1 with
+            // Accuracy 0.
             randomAngle = Random.Range(randomAngle - angle, randomAngle + angle + 0.1f); // 0.1 for Min value equal Max value
             newBullet.angle = randomAngle;
 
@@ -227,17 +227,17 @@ namespace TelneMex.BattleMedal
             );
 
             // Shell
-            float shell_Angle = GetRandomShellAngle();
+            float shellAngle = GetRandomShellAngle();
             // add force of shell out
             _characterManager.CharacterWeaponActor.SpawnShell(ShellSpawnPoint.position, ShellSpawnPoint.rotation,
-                currentWeaponType, shell_Angle, currentWeaponData.WeaponStatistic.ShellAddForce,
+                currentWeaponType, shellAngle, currentWeaponData.WeaponStatistic.ShellAddForce,
                 currentWeaponData.WeaponStatistic.ShellTorque, _characterManager.isFacingRight
             );
             PosData pos = new PosData();
             pos.posX = ShellSpawnPoint.position.x;
             pos.posY = ShellSpawnPoint.position.y;
 
-            SendShootData(bullets, pos, shell_Angle, currentWeaponData.WeaponStatistic.ShellAddForce,
+            SendShootData(bullets, pos, shellAngle, currentWeaponData.WeaponStatistic.ShellAddForce,
                 currentWeaponData.WeaponStatistic.ShellTorque, _characterManager.isFacingRight);
 
             // Audio
@@ -257,8 +257,7 @@ namespace TelneMex.BattleMedal
         {
             // The shell ejects at 135° when facing right and 45° when facing left, so it is thrown
             // backwards. The value is fixed despite the method name.
-            float shell_Angle = _characterManager.isFacingRight ? shell_Angle = 135 : shell_Angle = 45;
-            return shell_Angle;
+            return _characterManager.isFacingRight ? 135 : 45;
         }
 
         #endregion
@@ -268,16 +267,16 @@ namespace TelneMex.BattleMedal
         // Send Shoot Data
         public void SendShootData(List<Bullet> bullets, PosData shellSpawnPos, float shellAngle, float shellAddForce, float shellTorque, bool facingRight)
         {
-            ShootData SData = new ShootData();
-            SData.bullets = bullets;
-            SData.shellSpawnPos = shellSpawnPos;
-            SData.shellAngle = shellAngle;
-            SData.shellAddForce = shellAddForce;
-            SData.shellTorque = shellTorque;
-            SData.facingRight = facingRight;
-            SData.bulletData = currentBulletData;
+            ShootData shootData = new ShootData();
+            shootData.bullets = bullets;
+            shootData.shellSpawnPos = shellSpawnPos;
+            shootData.shellAngle = shellAngle;
+            shootData.shellAddForce = shellAddForce;
+            shootData.shellTorque = shellTorque;
+            shootData.facingRight = facingRight;
+            shootData.bulletData = currentBulletData;
 
-            Push(ManagerEvents.EmitPlayerShoot, SData);
+            Push(ManagerEvents.EmitPlayerShoot, shootData);
         }
 
 
@@ -332,7 +331,6 @@ namespace TelneMex.BattleMedal
 
             // The server's reply decides the selected weapon, not the local toggle.
             bool primaryWeapon = (bool)args[0];
-            bool temp = primaryWeapon;
 
             // The outgoing weapon's ammo is stored back before reinitialising, and InitCurrentWeapon
             // keeps both infos.
@@ -341,7 +339,7 @@ namespace TelneMex.BattleMedal
             else
                 secondaryWeaponInfo = currentWeaponInfo;
 
-            isPrimaryWeapon = temp;
+            isPrimaryWeapon = primaryWeapon;
             InitCurrentWeapon(true);
         }
 
@@ -409,9 +407,9 @@ namespace TelneMex.BattleMedal
             // becomes 500 and 1.2 s becomes 1200.
             chargeTime = fixedChargeTime < 500 ? 500 : fixedChargeTime;
 
-            bool isMoving = PlayerManager.Instance.playerActor.PlayerControllerActor._isMoving;
+            bool isMoving = PlayerManager.Instance.playerActor.PlayerControllerActor.isMoving;
             // Throw force is 1.5 times higher while moving. For example, 1200 becomes 1800.
-            chargeTime = isMoving ? chargeTime *= 1.5f : chargeTime;
+            chargeTime = isMoving ? chargeTime * 1.5f : chargeTime;
 
             PosData spawnPos = new PosData();
             spawnPos.posX = BulletSpawnPoint.position.x;

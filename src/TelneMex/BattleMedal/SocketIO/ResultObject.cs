@@ -1,5 +1,5 @@
 namespace TelneMex.BattleMedal.SocketIO {
-    //Without Data Object Structure
+    //With Data Object Structure
     public class ResultObject<T> {
         /// <summary>
         /// code carries the status. data holds the typed payload and stays default(T) when none is
@@ -11,7 +11,7 @@ namespace TelneMex.BattleMedal.SocketIO {
 
 
 
-    //With Data Object Structure
+    //Without Data Object Structure
     public class SimpleResultObject {
         public int code { get; set; }
     }
