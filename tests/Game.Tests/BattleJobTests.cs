@@ -210,7 +210,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10_Entry_CrosshairMusicControlsLeaderboardOpponentAndOurArmedPlayer()
+        public void Entry_CrosshairMusicControlsLeaderboardOpponentAndOurArmedPlayer()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -230,7 +230,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10_AJoinBeforeTheRosterThatListsThePlayer_LeavesOneOpponentThatFollows()
+        public void AJoinBeforeTheRosterThatListsThePlayer_LeavesOneOpponentThatFollows()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle(() => MonoBehaviorHelper<BattleManager>.Instance.Subscribe(ManagerEvents.SpawnOpponentsInBattle, args =>
@@ -241,7 +241,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job11_MoveAndAim_TheOtherClientFollows()
+        public void MoveAndAim_TheOtherClientFollows()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -260,7 +260,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job12_Jump_OncePerGroundContact_TheOpponentJumps()
+        public void Jump_OncePerGroundContact_TheOpponentJumps()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -276,7 +276,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job13_Fire_HitsTheOpponent_AndAMissDiesAfterBulletDistance()
+        public void Fire_HitsTheOpponent_AndAMissDiesAfterBulletDistance()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -301,7 +301,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job14_Reload_SoundThenAFullClipAndOneClipFewer()
+        public void Reload_SoundThenAFullClipAndOneClipFewer()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -320,7 +320,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job15_WeaponChange_TheServersChoiceWithItsSpriteAndSpawnPoint()
+        public void WeaponChange_TheServersChoiceWithItsSpriteAndSpawnPoint()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -341,7 +341,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job16_Grenade_CountFallsItExplodesAndHurtsUsNearby()
+        public void Grenade_CountFallsItExplodesAndHurtsUsNearby()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -359,7 +359,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job17_DamageDeathAndRespawn_OneInputGivesOneActionAfterwards()
+        public void DamageDeathAndRespawn_OneInputGivesOneActionAfterwards()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -388,7 +388,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job18_Opponents_JoinMoveJumpShootThrowChangeReloadAndLeave()
+        public void Opponents_JoinMoveJumpShootThrowChangeReloadAndLeave()
         {
             EnterBattle();
             Other = new OtherPlayer(Server.Url);
@@ -418,7 +418,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job19_Leaderboard_AKillUpdatesAndRebuildsTheTable()
+        public void Leaderboard_AKillUpdatesAndRebuildsTheTable()
         {
             Other = new OtherPlayer(Server.Url);
             EnterBattle();
@@ -429,7 +429,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job20_InfoKillFeedAndBonus_ShowAndHide()
+        public void InfoKillFeedAndBonus_ShowAndHide()
         {
             EnterBattle();
             Other = new OtherPlayer(Server.Url);
@@ -447,7 +447,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job21_Camera_FollowsWithTheFacingOffsetAndShakesByTheWeapon()
+        public void Camera_FollowsWithTheFacingOffsetAndShakesByTheWeapon()
         {
             EnterBattle();
             Transform cam = Camera.main.transform;
@@ -464,7 +464,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job22_Sounds_SoundObjPlaysAndRemovesItself()
+        public void Sounds_SoundObjPlaysAndRemovesItself()
         {
             EnterBattle();
 

@@ -8,7 +8,7 @@ namespace TelneMex.BattleMedal {
     // Class UserCombinedInfo.
     // 
     // As you can see, it takes everything that a user may have and combines it in one place.
-    // This is similar to Protobuff, but written especially for our project and is purely optional.
+    // This is similar to Protobuf, but written especially for our project and is purely optional.
     public class UserCombinedInfo {
         /// <summary>
         /// Each section is created up front, so a freshly built instance has no null parts.
