@@ -388,7 +388,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Opponents_JoinMoveJumpShootThrowChangeReloadAndLeave()
+        public void Opponents_JoinMoveJumpShootThrowChangeReloadRespawnAndLeave()
         {
             EnterBattle();
             Other = new OtherPlayer(Server.Url);
@@ -412,6 +412,15 @@ namespace Game.Tests
             Wait(() => Opponent.OpponentWeaponActor.currentWeaponData.Id == "W1", "the opponent changes weapon");
             Other.Emit("player_weapon_reload");
             Wait(() => Sounds("Pistol_Reload_Audio").Count == 1, "the opponent reloads");
+
+            BulletDamageData kill = new BulletDamageData { ownerId = OurId, opponentId = Other.Id, bodyPart = BodyPart.Body };
+            kill.bulletData.BulletStatistic.Damage = 100;
+            MonoBehaviorHelper<BattlePrefabsManager>.Instance.Publish(ManagerEvents.EmitDamageBullet, kill);
+            Wait(() => Opponent.GetComponent<Animator>().LastTrigger == "Dead", "the opponent dies");
+            Other.Emit("player_respawn", new { character = 101 });
+            Wait(() => Opponent.GetComponent<Animator>().LastTrigger == "Respawn", "the opponent respawns");
+            PlaceOther(Position.x + 5f);
+            Assert.Equal(-1f, Opponent.CharacterManager.CharacterBody.localScale.x);
 
             Other.Dispose();
             Wait(() => Find("Opponent:" + Other.Id) == null, "the leaver is removed");

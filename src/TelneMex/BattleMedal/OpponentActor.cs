@@ -50,12 +50,14 @@ namespace TelneMex.BattleMedal
         }
 
         /// <summary>
-        /// Keeps the same id and collision setup and re-creates weapon state from the new data.
+        /// Keeps the same id and collision setup and re-creates controller and weapon state from the
+        /// new data.
         /// </summary>
         public void Respawn(PlayerData opponentData)
         {
             OpponentData = opponentData;
             CharacterManager.Respawn(opponentData);
+            OpponentControllerActor.Setup(CharacterManager);
             OpponentWeaponActor.Setup(CharacterManager, opponentData.character.PrimaryWeaponId, opponentData.character.SecondaryWeaponId, opponentData.isPrimaryWeapon);
         }
 
